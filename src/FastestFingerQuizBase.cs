@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using StatusChangeSystem;
-using CollectionQuiz;
-using Quiz;
-using MiniGameModules;
 
 
 public class FastestFingerQuizBase : FourSelectionQuizBase {
@@ -206,7 +202,7 @@ public class FastestFingerQuizBase : FourSelectionQuizBase {
             this.ButtonB = false;
             this.ButtonC = false;
             this.ButtonD = false;
-            if (MedicalGameManager.EventState == EVENT_STATE.INEVENT) {
+            if (MedicalGameManager.EventState == MedicalGameManager.EVENTSTATE.NONE) {
                 QuizStart();
             }
         } else {
@@ -373,7 +369,7 @@ public class FastestFingerQuizBase : FourSelectionQuizBase {
         guiRect = MedicalGameManager.RectTimes(backRect, t * (1 + 0.02f * Aninum), TextAnchor.MiddleCenter);
         GUI.DrawTexture(guiRect, BGTex);
 
-        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.FIRST], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.A], BUTTON_ANIMATION.RIGHT);
         if (ButtonA) { guiRect = MedicalGameManager.RectTimes(guiRect, ButtonPush, TextAnchor.MiddleCenter); }
         GUI.DrawTexture(guiRect, QuizbuttonPicture);
         // Choice texts, the question text and the picture appear only while the turn is running,
@@ -382,12 +378,12 @@ public class FastestFingerQuizBase : FourSelectionQuizBase {
             GUI.Label(guiRect, this.SelectsText[0], this.fixStyles[0]);
         }
 
-        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.FIRST], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.A], BUTTON_ANIMATION.RIGHT);
         GUI.DrawTexture(guiRect, QuizbuttonLabelPic);
         GUI.Label(guiRect, "1", STLStyle);
 
 
-        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.SECOND], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.B], BUTTON_ANIMATION.RIGHT);
         if (ButtonB) { guiRect = MedicalGameManager.RectTimes(guiRect, ButtonPush, TextAnchor.MiddleCenter); }
         GUI.DrawTexture(guiRect, QuizbuttonPicture);
 
@@ -395,29 +391,29 @@ public class FastestFingerQuizBase : FourSelectionQuizBase {
             GUI.Label(guiRect, this.SelectsText[1], this.fixStyles[1]);
         }
 
-        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.SECOND], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.B], BUTTON_ANIMATION.RIGHT);
         GUI.DrawTexture(guiRect, QuizbuttonLabelPic);
         GUI.Label(guiRect, "2", STLStyle);
 
-        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.THIRD], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.C], BUTTON_ANIMATION.RIGHT);
         if (ButtonC) { guiRect = MedicalGameManager.RectTimes(guiRect, ButtonPush, TextAnchor.MiddleCenter); }
         GUI.DrawTexture(guiRect, QuizbuttonPicture);
         if (this.countTime) {
             GUI.Label(guiRect, this.SelectsText[2], this.fixStyles[2]);
         }
 
-        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.THIRD], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.C], BUTTON_ANIMATION.RIGHT);
         GUI.DrawTexture(guiRect, QuizbuttonLabelPic);
         GUI.Label(guiRect, "3", STLStyle);
 
-        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.LAST], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonRects[(int)ANSWER.D], BUTTON_ANIMATION.RIGHT);
         if (ButtonD) { guiRect = MedicalGameManager.RectTimes(guiRect, ButtonPush, TextAnchor.MiddleCenter); }
         GUI.DrawTexture(guiRect, QuizbuttonPicture);
         if (this.countTime) {
             GUI.Label(guiRect, this.SelectsText[3], this.fixStyles[3]);
         }
 
-        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.LAST], BUTTON_ANIMATION.RIGHT);
+        guiRect = RectAnimator(quizbuttonLabelRects[(int)ANSWER.D], BUTTON_ANIMATION.RIGHT);
         GUI.DrawTexture(guiRect, QuizbuttonLabelPic);
         GUI.Label(guiRect, "4", STLStyle);
 

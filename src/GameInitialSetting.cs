@@ -112,7 +112,7 @@ public class GameInitialSetting : TitleBase {
 			break;
 		case GUI_STATE.ON:
 			// Input is ignored while any event is active, but the screen stays in the ON state.
-			if(MedicalGameManager.EventState != MedicalGameManager.EVENT_STATE.NORMAL){
+			if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE){
 				return;
 			}
 			

@@ -134,7 +134,7 @@ public class GridBase : MonoBehaviour
 		MakeThronbus ();
 		// Arrows may exist only in START, MOVE or MAP with no event running and no movement in
 		// progress; any other state tears them down.
-		if (MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.MOVING || MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE || (MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.START && MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.MOVE && MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.MAP)) {
+		if (MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.MOVING || MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE || (MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.SELECTING && MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.MOVE && MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.MAP)) {
 			for (int i = 0; i < ArrowList.Count; i++) {
 				ArrowList [i].GetComponent<DistinationArrow> ().Death (false);
 			}
@@ -203,10 +203,10 @@ public class GridBase : MonoBehaviour
 				if (hit.collider.GetComponent<DistinationArrow> () != null) {
 					if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.MAP)
 					{
-						// In MAP and START the tap shows a message but still records the index;
+						// In MAP and SELECTING the tap shows a message but still records the index;
 						// the MOVE check in InUpdate decides if it is used.
 						MedicalGameManager.TextManagerInstance.TextEnable(this.transform.parent.GetComponent<GridManager>().WhenMapString);
-					}else if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.START)
+					}else if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.SELECTING)
 					{
 						MedicalGameManager.TextManagerInstance.TextEnable(this.transform.parent.GetComponent<GridManager>().WhenNotWorkString);
 					}

@@ -50,7 +50,7 @@ public class GridGoal : GridBase {
 			MoneyTextObj.text = "" + NeedMoney;
 		}
 		if(!isDistributed){
-			if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.START 
+			if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.SELECTING 
 			   && MedicalGameManager.TurnInTurn == ownerID
 			   && MedicalGameManager.EventState == MedicalGameManager.EVENTSTATE.NONE)
 			{

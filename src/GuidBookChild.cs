@@ -61,7 +61,7 @@ public class GuidBookChild : MonoBehaviour {
 		if(MedicalGameManager.TurnState != MedicalGameManager.TURNSTATE.TITLE_GB){
 			return;
 		}
-		if(MedicalGameManager.EventState != MedicalGameManager.EVENT_STATE.NORMAL){
+		if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE){
 			return;
 		}
 		// Touches are handled only while the card's left edge is on screen, so cards sliding in

@@ -161,7 +161,7 @@ public class GuidBookManager : TitleBase
 			case GUI_STATE.ON:
 
                 // Touch and scrolling are frozen while any event is running.
-                if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.IDLE)
+                if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE)
                 {
                     return;
                 }

@@ -42,7 +42,7 @@ public class ItemEvent : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Runs before the ITEM_USE gate so the dice mode is reset on later turns.
-		if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.START)
+		if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.SELECTING)
 		{
 			EventAfterAction();
 		}

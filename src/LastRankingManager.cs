@@ -58,7 +58,7 @@ public class LastRankingManager : MonoBehaviour
 	void Update ()
 	{
 		//イベントの時には何もしない
-		if (MedicalGameManager.EventState != MedicalGameManager.EVENT_STATE.NOEVENT) {
+		if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE) {
 			return;
 		}
 

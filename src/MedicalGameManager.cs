@@ -345,7 +345,7 @@ public static class MedicalGameManager  {
 	}
 
 	//中心を固定して倍率だけ変える処理。
-	public static Rect RectTimes(Rect rec,float times,TextAnchor mode)
+	public static Rect RectTimes(Rect rec,float times,TextAnchor mode = TextAnchor.MiddleCenter)
 	{
 		Rect rect = new Rect (rec.x, rec.y, rec.width, rec.height);
 		rect.width = rec.width * times;

@@ -55,7 +55,7 @@ public class PlayerSettingChild : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.IDLE)
+        if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE)
         {
             return;
         }
@@ -90,7 +90,7 @@ public class PlayerSettingChild : MonoBehaviour
             GUI.DrawTexture(pcornpcRect, PCorNPCTex[playerIndex]);
         }
 
-        if (MedicalGameManager.EventState == MedicalGameManager.EVENTSTATE.IDLE)
+        if (MedicalGameManager.EventState == MedicalGameManager.EVENTSTATE.NONE)
         {
             // The name is editable only when idle and is capped at NameMax characters.
             playerName = GUI.TextField(nameRect, playerName, NameMax, NameStyle);

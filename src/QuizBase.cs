@@ -513,7 +513,7 @@ public class QuizBase : TextManager {
 				for(int i=0;i<MedicalGameManager.PlayerMaxNum;i++){
 					// TempAnswerRanks is read without a null check on QuizSelectAwaker. Every
 					// player whose answer is neither NONE nor FALSE gains one rank.
-					if(SingletonMonoBehaviour<QuizSelectAwaker>.Instance.TempAnswerRanks[i]!=ANSWER_TYPE.NONE&&
+					if(SingletonMonoBehaviour<QuizSelectAwaker>.Instance.TempAnswerRanks[i]!=ANSWER_TYPE.NOT_JOIN&&
 					   SingletonMonoBehaviour<QuizSelectAwaker>.Instance.TempAnswerRanks[i]!=ANSWER_TYPE.FALSE
 					   ){
 						if(result){

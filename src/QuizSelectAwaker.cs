@@ -30,7 +30,7 @@ public class QuizSelectAwaker : SingletonMonoBehaviour<QuizSelectAwaker>
 			// Update is called once per frame
 			void Update ()
 			{
-						if (MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.START) {
+						if (MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.SELECTING) {
 								ResetAnswerRanks ();
 						}
 				}

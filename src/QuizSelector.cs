@@ -57,7 +57,7 @@ public class QuizSelector : BaseButton
 		// Update is called once per frame
 		void Update ()
 		{
-						if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NON) {
+						if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE) {
 								return;
 						}
 						switch (guiState) {
@@ -172,7 +172,7 @@ public class QuizSelector : BaseButton
 
 		private void InUpdate ()
 		{
-				if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NON) {
+				if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE) {
 						return;
 				}
 				// Each step sets the animator's FLOAT parameter and then waits for the named clip

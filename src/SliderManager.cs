@@ -58,7 +58,7 @@ public class SliderManager : MonoBehaviour
 	{
 		// Sliders act only in the ACTUALLY event state, so while a dialog is up the pointer and
 		// its value stay frozen.
-		if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.ACTUALLY) {
+		if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE) {
 			return;
 		}
 		if(DebugMode) {

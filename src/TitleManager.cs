@@ -129,9 +129,9 @@ public class TitleManager : TitleBase {
 			}
 			break;
 		case GUI_STATE.ON:
-			// Touch handling is skipped unless the event state is GAMING, so buttons stay inert
+			// Touch handling is skipped while any event runs, so buttons stay inert
 			// during other events.
-			if (MedicalGameManager.EventState != MedicalGameManager.EVENT_STATE.GAMING)
+			if (MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE)
 			{
 				return;
 			}

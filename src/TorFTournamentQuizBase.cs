@@ -303,7 +303,7 @@ public class TorFTournamentQuizBase : TorFQuizBase
 		{
 			this.isFalsePush = false;
 			this.isTruePush  = false;
-			if (MedicalGameManager.EventState == EVENT_STATE.NONE)
+			if (MedicalGameManager.EventState == MedicalGameManager.EVENTSTATE.NONE)
 			{
 				isCount = true;
 				isAnsed = false;
