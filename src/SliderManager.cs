@@ -56,7 +56,7 @@ public class SliderManager : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		// Sliders act only in the ACTUALLY event state, so while a dialog is up the pointer and
+		// Sliders act only while no event is running, so while a dialog is up the pointer and
 		// its value stay frozen.
 		if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE) {
 			return;

@@ -11,6 +11,7 @@ public static partial class Scenes
 	public static void Register()
 	{
 		Host.RegisterScene("Title", Title);
+		Host.RegisterScene("Option", Option);
 	}
 
 	/// <summary>A scene object, under parent when one is given.</summary>

@@ -13,6 +13,14 @@ public static class Play
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir + "/");
+		// The game's state is static: its initializers run again for each new game.
+		typeof(MedicalGameManager).TypeInitializer.Invoke(null, null);
+		Restart(scene, seed);
+	}
+
+	/// <summary>Starts again on the same data folder, as a second start of the game does.</summary>
+	public static void Restart(string scene, int seed = 1)
+	{
 		UnityEngine.Random.seed = seed;
 		Host.Reset();
 		MedicalGameManager.eventState[0] = MedicalGameManager.tempEventState[0] = MedicalGameManager.EVENTSTATE.NONE;
