@@ -12,6 +12,7 @@ public static partial class Scenes
 	{
 		Host.RegisterScene("Title", Title);
 		Host.RegisterScene("Option", Option);
+		Host.RegisterScene("Main", () => { });
 	}
 
 	/// <summary>A scene object, under parent when one is given.</summary>
@@ -64,6 +65,18 @@ public static partial class Scenes
 		Animator animator = target.gameObject.AddComponent<Animator>();
 		animator.Controller = a => target.Aninum = Mathf.MoveTowards(target.Aninum, a.GetBool("PLAY") ? 1 : 0, Time.deltaTime * speed);
 		return animator;
+	}
+
+	/// <summary>A skin with count custom styles of a readable size.</summary>
+	static GUISkin Skin(int count)
+	{
+		GUISkin skin = new GUISkin();
+		skin.customStyles = new GUIStyle[count];
+		for(int i = 0; i < count; i++)
+		{
+			skin.customStyles[i] = new GUIStyle { fontSize = 30, alignment = TextAnchor.MiddleCenter };
+		}
+		return skin;
 	}
 
 	static GameObject MainCamera(Vector3 position, Vector3 euler)

@@ -16,8 +16,41 @@ public static partial class Scenes
 		title.NotWorkTurnState = new[] { MedicalGameManager.TURNSTATE.TITLE };
 		PlayAnimator(title);
 
+		Setup();
 		Make("QuizDataManager").AddComponent<QuizDataManager>();
 		Sound();
+	}
+
+	/// <summary>The game setup: turn count, player cards, OK (to the board) and Back.</summary>
+	static void Setup()
+	{
+		GameInitialSetting setting = Placeholders(Make("GameInitialSetting").AddComponent<GameInitialSetting>());
+		setting.NotWorkTurnState = new[] { MedicalGameManager.TURNSTATE.TITLE_INITIALSETTING };
+		setting.MySkin = Skin(2);
+		setting.TurnBackRect = new Rect(5, 5, 40, 20);
+		setting.TurnNumRect = new Rect(15, 8, 20, 14);
+		setting.TurnUpRect = new Rect(37, 6, 6, 8);
+		setting.TurnDownRect = new Rect(37, 15, 6, 8);
+		setting.PlayerBackRect = new Rect(5, 30, 90, 45);
+		setting.PlayerPlusRect = new Rect(8, 33, 20, 38);
+		setting.PlusDiff = 21;
+		setting.OKRect = new Rect(60, 80, 25, 12);
+		setting.BackTitleRect = new Rect(15, 80, 25, 12);
+		PlayAnimator(setting);
+
+		GameObject card = Prefab("PlayerSettingChild");
+		PlayerSettingChild child = Placeholders(card.AddComponent<PlayerSettingChild>());
+		child.CharaTex = Texs("CharaTex", 5);
+		child.PCorNPCTex = Texs("PCorNPCTex", 5);
+		child.MySkin = Skin(2);
+		child.CharaRect = new Rect(10, 15, 80, 50);
+		child.NameRect = new Rect(5, 70, 90, 12);
+		child.PCorNPCRect = new Rect(5, 2, 30, 12);
+		child.DeleteRect = new Rect(75, 2, 20, 12);
+		setting.PlusChildPrefabs = card;
+
+		setting.BlackOutPrefabs = BlackOutPrefab();
+		setting.BlackOutPrefabs.GetComponent<BlackOut>().SceneName = "Main";
 	}
 
 	/// <summary>BGMManager and SEManager with one AudioSource a track, in BGMID and SEID order.</summary>

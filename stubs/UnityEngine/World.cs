@@ -358,14 +358,14 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { World.Loads.Add(new KeyValuePair<string, bool>(name, false)); }
 		public static void LoadLevelAdditive(string name) { World.Loads.Add(new KeyValuePair<string, bool>(name, true)); }
 
-		/// <summary>GAME_DATA_DIR, else a folder in the user's home.</summary>
+		/// <summary>GAME_DATA_DIR, else a folder in the user's home; the game appends file names with no separator.</summary>
 		public static string persistentDataPath
 		{
 			get
 			{
 				string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-				if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".anatomy-quiz-board");
-				Directory.CreateDirectory(dir);
+				if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".anatomy-quiz-board") + "/";
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(dir + "x")));
 				return dir;
 			}
 		}
