@@ -190,7 +190,7 @@ public class CharaBase : MonoBehaviour {
 		}
 
 		/* マップ表示前 */
-		if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.GAMESTART)
+		if(MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.INITIALIZE)
 		{
 			return;
 		}

@@ -113,7 +113,7 @@ public class CharaMaker : MonoBehaviour
 		transform.parent.GetComponent<GameSceneManager>().PlayerList[transform.parent.GetComponent<GameSceneManager>().PlayerList.Count-1].GetComponent<CharaBase>().CharaType = MedicalGameManager.CharaType[index];
 
 		//初期値
-		transform.parent.GetComponent<GameSceneManager>().PlayerList[transform.parent.GetComponent<GameSceneManager>().PlayerList.Count-1].GetComponent<CharaBase>().MyTurnIndex = -100;
+		transform.parent.GetComponent<GameSceneManager>().PlayerList[transform.parent.GetComponent<GameSceneManager>().PlayerList.Count-1].GetComponent<CharaBase>().MyTurnIndex = transform.parent.GetComponent<GameSceneManager>().PlayerList.Count-1;
 		
 		//開始位置(ランダム)
 

@@ -12,7 +12,7 @@ public static partial class Scenes
 	{
 		Host.RegisterScene("Title", Title);
 		Host.RegisterScene("Option", Option);
-		Host.RegisterScene("Main", () => { });
+		Host.RegisterScene("Main", Board);
 	}
 
 	/// <summary>A scene object, under parent when one is given.</summary>

@@ -69,7 +69,7 @@ namespace UnityEngine
 
 		static void Record(string kind, string text, Rect rect)
 		{
-			Items.Add(new GUIItem { Kind = kind, Text = text, Rect = rect, Alpha = color.a, Order = Items.Count });
+			Items.Add(new GUIItem { Kind = kind, Text = text.Replace("\n", "\\n"), Rect = rect, Alpha = color.a, Order = Items.Count });
 		}
 
 		internal static bool Ended(Rect rect)

@@ -154,6 +154,24 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>
+		/// What a scene file gives the fields the scene code left empty: Unity deserializes an empty
+		/// string, an empty array or list and a new serializable object, never null.
+		/// </summary>
+		static void Deserialized(MonoBehaviour mb)
+		{
+			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.GetValue(mb) != null || f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+					Type type = f.FieldType;
+					if (type == typeof(string)) f.SetValue(mb, "");
+					else if (type.IsArray) f.SetValue(mb, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(type));
+					else if (type == typeof(GUIStyle)) f.SetValue(mb, new GUIStyle());
+				}
+		}
+
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
@@ -193,6 +211,7 @@ namespace UnityEngine
 			Scenes[scene]();
 			List<MonoBehaviour> built = batch;
 			batch = null;
+			foreach (MonoBehaviour mb in built) Deserialized(mb);
 			foreach (MonoBehaviour mb in built) if (!mb.gameObject.IsPrefab && mb.gameObject.activeInHierarchy) Awake(mb);
 		}
 

@@ -25,8 +25,6 @@ public class OptionTests
 		Assert.Equal(MedicalGameManager.TURNSTATE.TITLE, MedicalGameManager.TurnState);
 		Assert.True(File.Exists(Application.persistentDataPath + "Option"));
 
-		MedicalGameManager.BGMVolume = 1;
-		MedicalGameManager.IsTutorialMode = true;
 		Play.Restart("Title");
 		Assert.Equal(MedicalGameManager.BGMVolumeMin, MedicalGameManager.BGMVolume);
 		Assert.False(MedicalGameManager.IsTutorialMode);

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +11,23 @@ using Xunit;
 /// <summary>Starts the game as the start does, on a fresh data folder and a seeded Random.</summary>
 public static class Play
 {
+	/// <summary>The game's static state as it is before any game runs.</summary>
+	static readonly Dictionary<FieldInfo, object> pristine = typeof(MedicalGameManager)
+		.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.ToDictionary(f => f, f => Copy(f.GetValue(null)));
+
+	static object Copy(object value)
+	{
+		Array array = value as Array;
+		return array == null ? value : array.Clone();
+	}
+
 	public static void Start(string scene, int seed = 1)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir + "/");
-		// The game's state is static: its initializers run again for each new game.
-		typeof(MedicalGameManager).TypeInitializer.Invoke(null, null);
 		Restart(scene, seed);
 	}
 
@@ -23,7 +36,11 @@ public static class Play
 	{
 		UnityEngine.Random.seed = seed;
 		Host.Reset();
-		MedicalGameManager.eventState[0] = MedicalGameManager.tempEventState[0] = MedicalGameManager.EVENTSTATE.NONE;
+		// The game's state is static: each start begins from it as it was before any game ran.
+		foreach(KeyValuePair<FieldInfo, object> field in pristine)
+		{
+			field.Key.SetValue(null, Copy(field.Value));
+		}
 		Scenes.Register();
 		Host.Load(scene);
 		Host.Run(1);
