@@ -78,6 +78,7 @@ public static partial class Scenes
 		info.MiniBaseRect = new Rect(32, 1, 6, 6);
 		info.Blank = 7;
 
+		Items(game);
 		Menu();
 		Help();
 		Make("QuizSelectAwaker").AddComponent<QuizSelectAwaker>();
@@ -132,6 +133,25 @@ public static partial class Scenes
 			grids.MasuObjPrefab[i].AddComponent<MeshRenderer>().material = new Material { name = "Masu" + (GRID_TYPE)i };
 		}
 
+		grids.WarpEventPrefab = Prefab("Happening");
+		GrEvHappening happening = grids.WarpEventPrefab.AddComponent<GrEvHappening>();
+		happening.MovingCoin = 10;
+		happening.WarpPrefab = Effect("WarpEffect");
+		happening.PlusPrefab = Effect("PlusEffect");
+		happening.MinusPrefab = Effect("MinusEffect");
+		happening.StarPrefab = Effect("StarEffect");
+		grids.ItemGetPrefab = Prefab("ItemGet");
+		GrEvItemGet itemGet = grids.ItemGetPrefab.AddComponent<GrEvItemGet>();
+		itemGet.ItemNames = itemNames;
+		itemGet.ItemGeneRates = new[] { 10, 10, 10, 1, 0 };
+		itemGet.ItempEffect = new GameObject[itemNames.Length];
+		for(int i = 0; i < itemNames.Length; i++)
+		{
+			itemGet.ItempEffect[i] = Effect((ITEMID)i + "Effect");
+		}
+		grids.GoalPrefab = Prefab("Goal");
+		grids.GoalPrefab.AddComponent<GrEvGoal>();
+
 		GameObject arrow = Prefab("Arrow");
 		arrow.transform.localScale = new Vector3(1.5f, 0.3f, 1.5f);
 		arrow.AddComponent<Collider>();
@@ -155,7 +175,6 @@ public static partial class Scenes
 				GridGoal goal = go.AddComponent<GridGoal>();
 				goal.GoalName = organs[i];
 				goal.NeedMoney = 10;
-				goal.IncrementPercent = 20;
 				goal.MoneyTextObj = Make("MoneyText", go.transform).AddComponent<TextMesh>();
 				goal.OwnerMaterial = new Material[(int)MedicalGameManager.CHARATYPE.NONE + 1];
 				for(int m = 0; m < goal.OwnerMaterial.Length; m++)
@@ -250,6 +269,60 @@ public static partial class Scenes
 		die.AddComponent<Dice>().speed = 10;
 		die.GetComponent<Dice>().perticle = Prefab("DiceSpark");
 		return die;
+	}
+
+	/// <summary>An effect whose Animator, in a child, takes the "DEATH" bool.</summary>
+	static GameObject Effect(string name)
+	{
+		GameObject effect = Prefab(name);
+		Make("Animation", effect.transform).AddComponent<Animator>();
+		return effect;
+	}
+
+	static readonly string[] itemNames = { "サイコロ2倍", "ハーフサイコロ", "チェンジ", "血栓", "バトル" };
+	static readonly string[] itemExplains = {
+		"サイコロ2倍\nこのターン,サイコロを2つ振れる.",
+		"ハーフサイコロ\nこのターン,サイコロの目が3以下になる.",
+		"チェンジ\n選んだ相手と場所を交換する.",
+		"血栓\n今いるマスに血栓を置く.\n通る駒は血栓の耐久度だけ歩数を失う.",
+		"バトル",
+	};
+
+	/// <summary>The item bar (Item or B), its explanation box, and the item effects with the player picker.</summary>
+	static void Items(GameSceneManager game)
+	{
+		ItemManager items = Placeholders(Make("ItemManager", game.transform).AddComponent<ItemManager>());
+		items.NotWorkTurnState = new[] { MedicalGameManager.TURNSTATE.ITEM_SELECT };
+		items.NotWorkEvent = new[] { MedicalGameManager.EVENTSTATE.INSERTION };
+		items.mode = MedicalGameManager.RECTMODE.POSITION_CENTER_CENTER;
+		items.ItemRect = new Rect(0, 10, 80, 30);
+		items.ItemSpaceRect = new Rect(8, 12, 60, 18);
+		items.UseRect = new Rect(-30, 12, 12, 12);
+		items.ItemsTexs = Texs("ItemTex", itemNames.Length);
+		items.ItemsExplainTexts = new TextAsset[itemNames.Length];
+		for(int i = 0; i < itemNames.Length; i++)
+		{
+			items.ItemsTexs[i].name = "Item" + (ITEMID)i;
+			items.ItemsExplainTexts[i] = new TextAsset(itemExplains[i]) { name = (ITEMID)i + "Explain" };
+		}
+
+		GameObject icon = Prefab("ItemIcon");
+		icon.AddComponent<ItemIcon>().Blank = 0.9f;
+		items.ItemIconObj = icon;
+
+		ItemText text = Placeholders(Make("ItemText", items.transform).AddComponent<ItemText>());
+		text.NotWorkTurnState = items.NotWorkTurnState;
+		text.MySkin = Skin(1);
+		text.mode = MedicalGameManager.RECTMODE.POSITION_BOTTOM_CENTER;
+		text.TextRect = new Rect(0, 5, 60, 15);
+		text.BackRect = new Rect(0, 3, 65, 20);
+		items.ItemText = text.gameObject;
+
+		GameObject eventer = Make("ItemEvent", items.transform);
+		ItemEvent itemEvent = eventer.AddComponent<ItemEvent>();
+		itemEvent.ExchangeEffectPrefab = Prefab("ExchangeEffect");
+		itemEvent.Selector = eventer.AddComponent<PersonSelect>();
+		items.ItemEventer = eventer;
 	}
 
 	/// <summary>The side menu: Dice (V), Item (B), Option (N), Map (M).</summary>

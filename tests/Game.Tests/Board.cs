@@ -5,9 +5,10 @@ using Xunit;
 /// <summary>Plays the board as a player does: pages messages, rolls and taps the arrows.</summary>
 public static class Board
 {
-	public static void Start(int seed = 1)
+	/// <summary>The board with the given number of players, as the setup leaves it.</summary>
+	public static void Start(int seed = 1, int players = 4)
 	{
-		Play.Start("Main", seed);
+		Play.Start("Main", seed, () => MedicalGameManager.PlayerMaxNum = players);
 		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.SELECTING);
 		ReadMessages();
 	}
@@ -21,16 +22,16 @@ public static class Board
 		Assert.True(done(), "still " + MedicalGameManager.TurnState + " / " + MedicalGameManager.EventState + " " + string.Join("\n", Host.Errors));
 	}
 
-	/// <summary>Pages the message box with A until no event runs.</summary>
+	/// <summary>Pages the message box with A until no event but a question runs.</summary>
 	public static void ReadMessages()
 	{
 		Host.Run(2);
-		for(int i = 0; i < 60 && MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE; i++)
+		for(int i = 0; i < 60 && MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE && MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.CONFIRM; i++)
 		{
 			Host.Key(KeyCode.A);
 			Host.Run(3);
 		}
-		Assert.Equal(MedicalGameManager.EVENTSTATE.NONE, MedicalGameManager.EventState);
+		Assert.Contains(MedicalGameManager.EventState, new[] { MedicalGameManager.EVENTSTATE.NONE, MedicalGameManager.EVENTSTATE.CONFIRM });
 	}
 
 	public static CharaBase Player(int index)
@@ -43,15 +44,93 @@ public static class Board
 		return GameObject.Find("Square" + index).GetComponent<GridBase>();
 	}
 
+	/// <summary>Answers the Confirmer with D (yes) or F (no), then reads what follows.</summary>
+	public static void Answer(bool yes)
+	{
+		Until(() => MedicalGameManager.EventState == MedicalGameManager.EVENTSTATE.CONFIRM);
+		Host.Run(15);
+		Host.Key(yes ? KeyCode.D : KeyCode.F);
+		Host.Run(15);
+		ReadMessages();
+	}
+
+	/// <summary>Opens the items (B), selects the player's first item of that kind and uses it (Space, then D).</summary>
+	public static void UseItem(ITEMID item)
+	{
+		Press(MenuItem.MOITEM.ITEM, KeyCode.B);
+		Until(() => Object.FindObjectsOfType<ItemIcon>().Length > 0);
+		Host.Run(2);
+		ItemIcon icon = Object.FindObjectsOfType<ItemIcon>().First(i => i.ItemType == item);
+		Rect rect = icon.ItemRect;
+		Play.Tap(rect.center.x, rect.center.y);
+		Host.Key(KeyCode.Space);
+		Answer(true);
+	}
+
 	/// <summary>Dice (V), a tap to spin, a tap to throw, then waits for the pawn's steps.</summary>
 	public static int Roll()
 	{
-		Host.Key(KeyCode.V);
-		Host.Run(3);
+		Press(MenuItem.MOITEM.DICE, KeyCode.V);
+		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.DICE);
+		return Throw();
+	}
+
+	/// <summary>Presses a side menu button's key once the button is shown.</summary>
+	public static void Press(MenuItem.MOITEM item, KeyCode key)
+	{
+		Until(() => Object.FindObjectsOfType<MenuItem>().Single(m => m.MOItem == item).GUIState == GUI_STATE.ON);
+		Host.Key(key);
+		Host.Run(1);
+	}
+
+	/// <summary>A tap to spin the dice, a tap to throw them, then waits for the pawn's steps.</summary>
+	public static int Throw()
+	{
+		Host.Run(2);
 		Play.Tap(640, 300, 3);
 		Play.Tap(640, 300);
 		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.MOVE);
 		return Player(MedicalGameManager.TurnInTurn).CanMoveNum;
+	}
+
+	static int Index(GameObject square)
+	{
+		return int.Parse(square.name.Substring(6));
+	}
+
+	static int[] Neighbours(int square)
+	{
+		return Square(square).Blanches.Select(r => r.GetComponent<RoadBase>().GetArray(Square(square).gameObject.GetInstanceID()).Last()).Select(Index).ToArray();
+	}
+
+	/// <summary>A walk of exactly steps squares from square to target that never turns straight back, or null.</summary>
+	public static int[] Route(int square, int previous, int steps, int target)
+	{
+		if(steps == 0)
+		{
+			return square == target ? new int[0] : null;
+		}
+		foreach(int next in Neighbours(square).Where(n => n != previous))
+		{
+			int[] rest = Route(next, square, steps - 1, target);
+			if(rest != null)
+			{
+				return new[] { next }.Concat(rest).ToArray();
+			}
+		}
+		return null;
+	}
+
+	/// <summary>Walks the player whose turn it is, arrow by arrow, to the target with all its steps.</summary>
+	public static void WalkTo(int target)
+	{
+		CharaBase player = Player(MedicalGameManager.TurnInTurn);
+		int[] route = Route(Index(player.NowPos), -1, player.CanMoveNum, target);
+		Assert.NotNull(route);
+		foreach(int square in route)
+		{
+			StepTo(square);
+		}
 	}
 
 	/// <summary>Taps, where the screen shows it, the arrow of the road to the given square, and waits for the walk.</summary>

@@ -23,16 +23,16 @@ public static class Play
 		return array == null ? value : array.Clone();
 	}
 
-	public static void Start(string scene, int seed = 1)
+	public static void Start(string scene, int seed = 1, Action setup = null)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir + "/");
-		Restart(scene, seed);
+		Restart(scene, seed, setup);
 	}
 
 	/// <summary>Starts again on the same data folder, as a second start of the game does.</summary>
-	public static void Restart(string scene, int seed = 1)
+	public static void Restart(string scene, int seed = 1, Action setup = null)
 	{
 		UnityEngine.Random.seed = seed;
 		Host.Reset();
@@ -40,6 +40,10 @@ public static class Play
 		foreach(KeyValuePair<FieldInfo, object> field in pristine)
 		{
 			field.Key.SetValue(null, Copy(field.Value));
+		}
+		if(setup != null)
+		{
+			setup();
 		}
 		Scenes.Register();
 		Host.Load(scene);
