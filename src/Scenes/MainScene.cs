@@ -81,7 +81,7 @@ public static partial class Scenes
 		Items(game);
 		Menu();
 		Help();
-		Make("QuizSelectAwaker").AddComponent<QuizSelectAwaker>();
+		QuizAwaker();
 		QuizData();
 		Sound();
 	}

@@ -13,6 +13,10 @@ public static partial class Scenes
 		Host.RegisterScene("Title", Title);
 		Host.RegisterScene("Option", Option);
 		Host.RegisterScene("Main", Board);
+		Host.RegisterScene("TorFQuiz", TorFQuiz);
+		Host.RegisterScene("FourSelectionQuiz", FourSelectionQuiz);
+		Host.RegisterScene("SortQuiz", SortQuiz);
+		Host.RegisterScene("InputQuiz", InputQuiz);
 	}
 
 	/// <summary>A scene object, under parent when one is given.</summary>
@@ -63,7 +67,11 @@ public static partial class Scenes
 	static Animator PlayAnimator(GameSceneBase target, float speed = 2)
 	{
 		Animator animator = target.gameObject.AddComponent<Animator>();
-		animator.Controller = a => target.Aninum = Mathf.MoveTowards(target.Aninum, a.GetBool("PLAY") ? 1 : 0, Time.deltaTime * speed);
+		animator.Controller = a =>
+		{
+			GameSceneBase moved = a.GetComponent<GameSceneBase>();
+			moved.Aninum = Mathf.MoveTowards(moved.Aninum, a.GetBool("PLAY") ? 1 : 0, Time.deltaTime * speed);
+		};
 		return animator;
 	}
 

@@ -21,12 +21,6 @@ public static partial class Scenes
 		Sound();
 	}
 
-	/// <summary>The quiz data, kept across loads; a second one, as the board brings, removes itself.</summary>
-	static QuizDataManager QuizData()
-	{
-		return Make("QuizDataManager").AddComponent<QuizDataManager>();
-	}
-
 	/// <summary>The game setup: turn count, player cards, OK (to the board) and Back.</summary>
 	static void Setup()
 	{

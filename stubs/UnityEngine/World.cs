@@ -205,7 +205,7 @@ namespace UnityEngine
 		{
 			if (!Scenes.ContainsKey(scene)) throw new ArgumentException("no scene named " + scene);
 			if (!additive)
-				foreach (GameObject go in objects.Where(o => o.transform.parent == null && !o.keepOnLoad && !o.destroyed).ToList()) DestroyNow(go);
+				foreach (GameObject go in objects.Where(o => o.transform.parent == null && !o.keepOnLoad && !o.prefab && !o.destroyed).ToList()) DestroyNow(go);
 			Application.loadedLevelName = scene;
 			batch = new List<MonoBehaviour>();
 			Scenes[scene]();

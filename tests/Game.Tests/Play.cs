@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,23 @@ public static class Play
 	{
 		Host.Tap(x, y);
 		Host.Run(wait);
+	}
+
+	/// <summary>The centre of the first screen line that starts with the given text ("tex TrueTex", "label \"肝臓\"").</summary>
+	public static Vector2 Center(string item)
+	{
+		string line = Host.Screen().Split('\n').FirstOrDefault(l => l.StartsWith(item + " "));
+		Assert.True(line != null, item + " is not on the screen:\n" + Host.Screen());
+		Match rect = Regex.Matches(line, @"(-?\d+),(-?\d+) (\d+)x(\d+)").Last();
+		float[] v = rect.Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value)).ToArray();
+		return new Vector2(v[0] + v[2] / 2, v[1] + v[3] / 2);
+	}
+
+	/// <summary>Taps the centre of a screen item.</summary>
+	public static void TapOn(string item, int wait = 0)
+	{
+		Vector2 p = Center(item);
+		Tap(p.x, p.y, wait);
 	}
 
 	public static void NoErrors()

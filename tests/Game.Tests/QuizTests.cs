@@ -1,0 +1,153 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class QuizTests
+{
+	/// <summary>Opens a quiz as the guidebook does and shows its whole question (A).</summary>
+	static QuizData Open(int number, QUIZ_TYPE type)
+	{
+		QuizDataManager data = SingletonMonoBehaviour<QuizDataManager>.Instance;
+		data.LoadQuizScene(number, type, false);
+		Host.Run(40);
+		Host.Key(KeyCode.A);
+		Host.Run(2);
+		return data.GetQuizList(type).Single(q => q.QuizNumber == number);
+	}
+
+	/// <summary>Waits for the mark, reads the explanation and ends the quiz.</summary>
+	static void Finish(string mark)
+	{
+		Host.Run(3);
+		Assert.Contains("tex " + mark, Host.Screen());
+		Host.Run(90);
+		Assert.Contains("label \"答えは\"", Host.Screen());
+		Play.TapOn("tex ExplainEndTex", 60);
+		Assert.Null(Object.FindObjectOfType<QuizBase>());
+	}
+
+	[Fact]
+	public void TrueOrFalseIsJudgedAndCounted()
+	{
+		Play.Start("Title");
+		QuizData quiz = Open(1, QUIZ_TYPE.TRUE_OR_FALSE);
+		Assert.Contains("label \"心臓は4つの部屋に\\n分かれている.\"", Host.Screen());
+		Play.TapOn("tex TrueTex");
+		Finish("TrueMark");
+		Assert.Equal(1, quiz.NumOfQuestions);
+		Assert.Equal(1, quiz.NumOfCollects);
+
+		Open(1, QUIZ_TYPE.TRUE_OR_FALSE);
+		Play.TapOn("tex FalseTex");
+		Finish("FalseMark");
+		Assert.Equal(2, quiz.NumOfQuestions);
+		Assert.Equal(1, quiz.NumOfCollects);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void FourChoicesTakeTheTappedOne()
+	{
+		Play.Start("Title");
+		QuizData quiz = Open(6, QUIZ_TYPE.FOURSELECT);
+		Play.TapOn("label \"左心室\"");
+		Finish("TrueMark");
+		Open(6, QUIZ_TYPE.FOURSELECT);
+		Play.TapOn("label \"右心房\"");
+		Finish("FalseMark");
+		Assert.Equal(2, quiz.NumOfQuestions);
+		Assert.Equal(1, quiz.NumOfCollects);
+	}
+
+	static void Drag(string from, string to)
+	{
+		Vector2 a = Play.Center(from), b = Play.Center(to);
+		Host.Drag(a.x, a.y, b.x, b.y);
+		Host.Run(2);
+	}
+
+	[Fact]
+	public void SortingSwapsTheDraggedChoices()
+	{
+		Play.Start("Title");
+		QuizData quiz = Open(7, QUIZ_TYPE.SORT);
+		Drag("label \"右心室\"", "label \"右心房\"");
+		Drag("label \"右心室\"", "label \"肺動脈\"");
+		string[] order = Host.Screen().Split('\n').Where(l => l.StartsWith("label \"右心") || l.StartsWith("label \"肺")).OrderBy(l => (int)Play.Center(l.Substring(0, l.IndexOf('"', 7) + 1)).y).Select(l => l.Split('"')[1]).ToArray();
+		Assert.Equal(new[] { "右心房", "右心室", "肺動脈", "肺" }, order);
+		Play.TapOn("tex DecideTex");
+		Finish("TrueMark");
+
+		Open(7, QUIZ_TYPE.SORT);
+		Play.TapOn("tex DecideTex");
+		Finish("FalseMark");
+		Assert.Equal(2, quiz.NumOfQuestions);
+		Assert.Equal(1, quiz.NumOfCollects);
+	}
+
+	[Fact]
+	public void InputAcceptsAListedSpellingOnly()
+	{
+		Play.Start("Title");
+		QuizData quiz = Open(9, QUIZ_TYPE.INPUT);
+		Play.TapOn("tex AnsFieldTex");
+		Host.Type("肝臓");
+		Host.Run(1);
+		Assert.Contains("field \"肝臓\" (focus)", Host.Screen());
+		Play.TapOn("tex DecideButtonTex");
+		Finish("TrueMark");
+
+		Open(9, QUIZ_TYPE.INPUT);
+		Play.TapOn("tex DecideButtonTex");
+		Finish("FalseMark");
+		Assert.Equal(2, quiz.NumOfQuestions);
+		Assert.Equal(1, quiz.NumOfCollects);
+	}
+
+	[Fact]
+	public void AQuizSquareSpinsTheRoulettePaysThePrizeAndSavesTheCounters()
+	{
+		Board.Start(3, 2);
+		Assert.Equal(1, Board.Roll());
+		Board.WalkTo(2);
+		Host.Run(20);
+		Assert.Equal(MedicalGameManager.TURNSTATE.QUIZ_SELECT, MedicalGameManager.TurnState);
+		Host.Key(KeyCode.Space);
+		Host.Run(20);
+		Host.Key(KeyCode.Space);
+		string last = null;
+		for(int i = 0; i < 200 && MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_SELECT; i++)
+		{
+			last = Host.Screen();
+			Host.Run(1);
+		}
+		string[] lines = last.Split('\n');
+		string highlight = lines.Single(l => l.StartsWith("tex SelectTex")).Split(' ')[2];
+		string picked = lines.Single(l => l.StartsWith("label ") && l.Contains("\" " + highlight + " ")).Split('"')[1];
+		Host.Run(1);
+		Assert.Equal("4択クイズ", picked);
+		Assert.Equal("FourSelectionQuiz", Application.loadedLevelName);
+		Assert.Equal(6, SingletonMonoBehaviour<QuizSelectAwaker>.Instance.QuizPrize);
+
+		Host.Run(40);
+		Host.Key(KeyCode.A);
+		Host.Run(2);
+		Play.TapOn("label \"左心室\"");
+		Finish("TrueMark");
+		Assert.Equal(MedicalGameManager.TURNSTATE.QUIZ_RANKING, MedicalGameManager.TurnState);
+		for(int i = 0; i < 3; i++)
+		{
+			Host.Key(KeyCode.Space);
+			Host.Run(5);
+		}
+		Board.Until(() => MedicalGameManager.TurnInTurn == 1);
+		Assert.Equal(26, Board.Player(0).NumOfMoney);
+		Assert.Equal(1, Board.Player(0).QuizRank);
+		Assert.True(File.Exists(Application.persistentDataPath + "QuizData"));
+
+		Play.Restart("Title");
+		QuizData quiz = SingletonMonoBehaviour<QuizDataManager>.Instance.FourDataPrefabs.Single(q => q.NumOfQuestions > 0);
+		Assert.Equal(1, quiz.NumOfCollects);
+	}
+}
