@@ -472,8 +472,8 @@ public class TorFTournamentQuizBase : TorFQuizBase
 							{
 								nowPlayerNum = 0;
 								// Skips players who have dropped out. If none remain, the index
-								// stops at 4, and the round would already have ended.
-								while (nowPlayerNum < 4 && !canAns[nowPlayerNum])
+								// stops at PlayerMaxNum, and the round would already have ended.
+								while (nowPlayerNum < MedicalGameManager.PlayerMaxNum && !canAns[nowPlayerNum])
 								{
 									nowPlayerNum++;
 								}
@@ -602,11 +602,11 @@ public class TorFTournamentQuizBase : TorFQuizBase
 		isFalsePush = false;
 		isTruePush = false;
 		isAnsed = true;
-		// Advances to the next player who has not dropped out. Reaching 4 means everyone has
+		// Advances to the next player who has not dropped out. Reaching PlayerMaxNum means everyone has
 		// answered.
 		nowPlayerNum++;
 
-		while (nowPlayerNum < 4 && !canAns[nowPlayerNum])
+		while (nowPlayerNum < MedicalGameManager.PlayerMaxNum && !canAns[nowPlayerNum])
 		{
 			nowPlayerNum++;
 		}

@@ -115,6 +115,18 @@ public static partial class Scenes
 			awaker.QuizSelectors[i] = Roulette((QUIZ_SELECT_TYPE)i, scenes);
 		}
 
+		for(int i = (int)QUIZ_SELECT_TYPE.FOUR; i <= (int)QUIZ_SELECT_TYPE.FOUR_4; i++)
+		{
+			int k = i - (int)QUIZ_SELECT_TYPE.FOUR;
+			string[] first = singleQuizzes[k], second = singleQuizzes[(k + 1) % singleQuizzes.Length];
+			awaker.QuizSelectors[i] = Roulette((QUIZ_SELECT_TYPE)i, new[] {
+				QuizScene("<color=yellow>○×トーナメント</color>", "TorFTournamentQuiz", 10),
+				QuizScene("<color=yellow>早押しクイズ</color>", "FastestFingerQuiz", 10),
+				QuizScene(first[0], first[1], 4),
+				QuizScene(second[0], second[1], 4),
+			});
+		}
+
 		GameObject ranking = Prefab("QuizRanking");
 		QuizRanking rank = ranking.AddComponent<QuizRanking>();
 		rank.RankTex = Texs("RankTex", (int)ANSWER_TYPE.FALSE + 1);
@@ -146,7 +158,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The roulette, with what its controller asset held: FLOAT 1 spins ("roolet", SelectingNum
-	/// going round twice a second), 0.8 slows it to a stop ("rooletend", 1 s), 0.6 flashes the
+	/// going round twice a second), 0.8 slows it to a stop 1.3 turns on ("rooletend", 1 s), 0.6 flashes the
 	/// pick ("deci1", 0.6 s), 0.4 waits ("waitend", 0.4 s).
 	/// </summary>
 	static GameObject Roulette(QUIZ_SELECT_TYPE type, GameObject[] scenes)
@@ -156,6 +168,7 @@ public static partial class Scenes
 		selector.BaseRect = new Rect(0, 18, 40, 6);
 		selector.SelectColor = new Color(1, 1, 0, 0.6f);
 		selector.MySkin = Skin(1);
+		selector.MySkin.customStyles[0].richText = true;
 		selector.QuizScenePrefabs = scenes;
 		Animator animator = prefab.AddComponent<Animator>();
 		animator.Controller = a =>
@@ -169,7 +182,7 @@ public static partial class Scenes
 			}
 			if(state == "roolet" || (state == "rooletend" && a.StateTime < a.StateLength))
 			{
-				float speed = state == "roolet" ? 2 : 2 * (1 - a.StateTime / a.StateLength);
+				float speed = state == "roolet" ? 2 : 2.6f * (1 - a.StateTime / a.StateLength);
 				roulette.SelectingNum = Mathf.Repeat(roulette.SelectingNum + speed * Time.deltaTime, 1);
 			}
 		};

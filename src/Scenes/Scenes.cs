@@ -17,6 +17,8 @@ public static partial class Scenes
 		Host.RegisterScene("FourSelectionQuiz", FourSelectionQuiz);
 		Host.RegisterScene("SortQuiz", SortQuiz);
 		Host.RegisterScene("InputQuiz", InputQuiz);
+		Host.RegisterScene("TorFTournamentQuiz", TorFTournamentQuiz);
+		Host.RegisterScene("FastestFingerQuiz", FastestFingerQuiz);
 	}
 
 	/// <summary>A scene object, under parent when one is given.</summary>

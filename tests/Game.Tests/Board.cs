@@ -6,9 +6,13 @@ using Xunit;
 public static class Board
 {
 	/// <summary>The board with the given number of players, as the setup leaves it.</summary>
-	public static void Start(int seed = 1, int players = 4)
+	public static void Start(int seed = 1, int players = 4, int turns = 10)
 	{
-		Play.Start("Main", seed, () => MedicalGameManager.PlayerMaxNum = players);
+		Play.Start("Main", seed, () =>
+		{
+			MedicalGameManager.PlayerMaxNum = players;
+			MedicalGameManager.IniTurn = MedicalGameManager.NowTurn = turns;
+		});
 		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.SELECTING);
 		ReadMessages();
 	}
@@ -131,6 +135,72 @@ public static class Board
 		{
 			StepTo(square);
 		}
+	}
+
+	/// <summary>
+	/// Plays the turn of the player whose turn it is: rolls, walks to a square that ends the turn
+	/// plainly (an empty square, else an item square or a happening), reads the messages.
+	/// </summary>
+	public static void EndTurn()
+	{
+		int player = MedicalGameManager.TurnInTurn;
+		int steps = Roll();
+		int from = Index(Player(player).NowPos);
+		int target = new[] { 1, 3, 7, 8, 9, 4 }.First(t => Route(from, -1, steps, t) != null);
+		WalkTo(target);
+		Until(() =>
+		{
+			ReadMessages();
+			return MedicalGameManager.TurnInTurn != player;
+		});
+	}
+
+	/// <summary>Spins the roulette (Space), stops it after the given frames (Space) and waits for the quiz.</summary>
+	public static void Spin(int frames)
+	{
+		Until(() =>
+		{
+			ReadMessages();
+			return MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_SELECT && Host.Screen().Contains("tex SelectTex");
+		});
+		Host.Key(KeyCode.Space);
+		Host.Run(frames);
+		Host.Key(KeyCode.Space);
+		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ);
+		Host.Run(1);
+	}
+
+	public static void WaitForTheAnswer(string item)
+	{
+		Until(() =>
+		{
+			ReadMessages();
+			return Host.Screen().Contains(item);
+		});
+		Host.Run(10);
+	}
+
+	/// <summary>The answers page (any tap), then the explanation and its end button.</summary>
+	public static void ReadTheExplanation()
+	{
+		Until(() => Host.Screen().Contains("label \"Players' Answer\""));
+		Host.Run(30);
+		Play.Tap(640, 100, 40);
+		Play.TapOn("tex ExplainEndTex", 40);
+	}
+
+	/// <summary>The ranking's three steps, then the next round.</summary>
+	public static void CloseTheRanking()
+	{
+		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_RANKING);
+		Host.Run(40);
+		for(int i = 0; i < 3; i++)
+		{
+			Host.Key(KeyCode.Space);
+			Host.Run(5);
+		}
+		Until(() => MedicalGameManager.TurnInTurn == 0);
+		ReadMessages();
 	}
 
 	/// <summary>Taps, where the screen shows it, the arrow of the road to the given square, and waits for the walk.</summary>

@@ -44,6 +44,30 @@ public class EventTests
 	}
 
 	[Fact]
+	public void ThePlotPaysItsOwnerAtTheStartOfTheOwnersTurn()
+	{
+		FirstPlayerBuysTheHeart();
+		Board.EndTurn();
+		Board.Spin(10);
+		FastestFingerQuizBase quiz = Object.FindObjectOfType<FastestFingerQuizBase>();
+		string wrong = "label \"" + quiz.SelectsText[((int)quiz.Question_Answer + 1) % 4] + "\"";
+		for(int player = 0; player < 2; player++)
+		{
+			Board.WaitForTheAnswer(wrong);
+			Play.TapOn(wrong, 5);
+		}
+		Board.ReadTheExplanation();
+		Board.CloseTheRanking();
+		Board.Until(() =>
+		{
+			Board.ReadMessages();
+			return Board.Player(0).NumOfMoney == 11;
+		});
+		Assert.Equal(11, Board.Player(0).NumOfMoney);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void AnotherPlayerBuysThePlotBack()
 	{
 		FirstPlayerBuysTheHeart();

@@ -113,8 +113,9 @@ public class QuizTests
 		Board.WalkTo(2);
 		Host.Run(20);
 		Assert.Equal(MedicalGameManager.TURNSTATE.QUIZ_SELECT, MedicalGameManager.TurnState);
+		Board.Until(() => Host.Screen().Contains("tex SelectTex"));
 		Host.Key(KeyCode.Space);
-		Host.Run(20);
+		Host.Run(24);
 		Host.Key(KeyCode.Space);
 		string last = null;
 		for(int i = 0; i < 200 && MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_SELECT; i++)
