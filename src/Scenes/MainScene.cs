@@ -33,6 +33,7 @@ public static partial class Scenes
 		game.Texts = new[] { "さんの番です." };
 		game.TextManager = MessageBox();
 		game.ConfirmManager = ConfirmBox();
+		game.LastRankingPrefab = LastRanking();
 
 		List<GridBase> squares = Squares();
 
@@ -84,6 +85,22 @@ public static partial class Scenes
 		QuizAwaker();
 		QuizData();
 		Sound();
+	}
+
+	/// <summary>The award ceremony at the end of the game, its ranking board, and the fade back to the title.</summary>
+	static GameObject LastRanking()
+	{
+		GameObject prefab = Prefab("LastRanking");
+		LastRankingManager manager = prefab.AddComponent<LastRankingManager>();
+		manager.BlackOutPrefab = BlackOutPrefab();
+		GameObject board = Prefab("LastRankingOrder");
+		LastRankingOrder order = board.AddComponent<LastRankingOrder>();
+		order.RankTex = RankTextures();
+		order.MainRect = new Rect(10, 10, 80, 80);
+		order.MySkin = Skin(3);
+		order.RankChildPrefab = RankRow<LastRankingChild>();
+		manager.LastRankingPrefab = board;
+		return prefab;
 	}
 
 	/// <summary>The message box that types out the game's messages.</summary>

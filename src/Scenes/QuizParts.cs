@@ -129,22 +129,34 @@ public static partial class Scenes
 
 		GameObject ranking = Prefab("QuizRanking");
 		QuizRanking rank = ranking.AddComponent<QuizRanking>();
-		rank.RankTex = Texs("RankTex", (int)ANSWER_TYPE.FALSE + 1);
-		for(int i = 0; i < rank.RankTex.Length; i++)
-		{
-			rank.RankTex[i].name = "Rank" + (ANSWER_TYPE)i;
-		}
+		rank.RankTex = RankTextures();
 		rank.MainRect = new Rect(10, 10, 80, 80);
 		rank.MySkin = Skin(3);
-		GameObject row = Prefab("RankingChild");
-		RankingChild child = Placeholders(row.AddComponent<RankingChild>());
-		child.RankRect = new Rect(2, 10, 20, 80);
-		child.NameRect = new Rect(25, 10, 35, 80);
-		child.CoinRect = new Rect(62, 10, 18, 80);
-		child.PlusCoinRect = new Rect(82, 10, 16, 80);
-		rank.RankChildPrefab = row;
+		rank.RankChildPrefab = RankRow<RankingChild>();
 		awaker.RankingPrefab = ranking;
 		return awaker;
+	}
+
+	/// <summary>A rank picture for every ANSWER_TYPE.</summary>
+	static Texture[] RankTextures()
+	{
+		Texture[] textures = Texs("RankTex", (int)ANSWER_TYPE.FALSE + 1);
+		for(int i = 0; i < textures.Length; i++)
+		{
+			textures[i].name = "Rank" + (ANSWER_TYPE)i;
+		}
+		return textures;
+	}
+
+	/// <summary>A ranking row: rank picture, name, coins and what is added.</summary>
+	static GameObject RankRow<T>() where T : RankingChild
+	{
+		T row = Placeholders(Prefab(typeof(T).Name).AddComponent<T>());
+		row.RankRect = new Rect(2, 10, 20, 80);
+		row.NameRect = new Rect(25, 10, 35, 80);
+		row.CoinRect = new Rect(62, 10, 18, 80);
+		row.PlusCoinRect = new Rect(82, 10, 16, 80);
+		return row.gameObject;
 	}
 
 	static GameObject QuizScene(string name, string scene, int prize)
