@@ -17,8 +17,40 @@ public static partial class Scenes
 		PlayAnimator(title);
 
 		Setup();
+		GuideBook();
 		QuizData();
 		Sound();
+	}
+
+	/// <summary>The guidebook: the list of quizzes with the filters, the sort button, the scroll bar and Back.</summary>
+	static void GuideBook()
+	{
+		GuidBookManager book = Make("GuidBookManager").AddComponent<GuidBookManager>();
+		book.NotWorkTurnState = new[] { MedicalGameManager.TURNSTATE.TITLE_GB };
+		book.SortKindTex = new Texture[] { Tex("SortByNumber"), Tex("SortByTimes"), Tex("SortByRate") };
+		book.QuizTypeTex = new Texture[] { Tex("FourIcon"), Tex("TFIcon"), Tex("SortIcon"), Tex("InputIcon") };
+		Placeholders(book);
+		book.SortKindRect = new Rect(10, 5, 80, 10);
+		book.TFRect = new Rect(10, 20, 80, 10);
+		book.FourRect = new Rect(10, 32, 80, 10);
+		book.SortRect = new Rect(10, 44, 80, 10);
+		book.InputRect = new Rect(10, 56, 80, 10);
+		book.BackButtonRect = new Rect(10, 82, 80, 10);
+		book.ScroleLineRect = new Rect(1, 0, 3, 90);
+		book.ScroleBallRect = new Rect(0, 0, 100, 5);
+		book.ScroleChildAspect = 4;
+		PlayAnimator(book);
+
+		GuidBookChild row = Placeholders(Prefab("GuidBookChild").AddComponent<GuidBookChild>());
+		row.MySkin = Skin(4);
+		row.NumberRect = new Rect(2, 5, 20, 20);
+		row.TypeRect = new Rect(2, 30, 12, 40);
+		row.NoQRect = new Rect(25, 5, 15, 20);
+		row.PoCRect = new Rect(45, 5, 15, 20);
+		row.QuizTextRect = new Rect(25, 30, 50, 60);
+		row.QuizButtonRect = new Rect(80, 10, 18, 35);
+		row.ExplainButtonRect = new Rect(80, 55, 18, 35);
+		book.ScroleChildPrefab = row.gameObject;
 	}
 
 	/// <summary>The game setup: turn count, player cards, OK (to the board) and Back.</summary>
