@@ -19,6 +19,7 @@ public static partial class Scenes
 		Host.RegisterScene("InputQuiz", InputQuiz);
 		Host.RegisterScene("TorFTournamentQuiz", TorFTournamentQuiz);
 		Host.RegisterScene("FastestFingerQuiz", FastestFingerQuiz);
+		Host.RegisterScene("Debug", DebugLauncher);
 	}
 
 	/// <summary>A scene object, under parent when one is given.</summary>
