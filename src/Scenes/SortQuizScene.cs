@@ -9,5 +9,6 @@ public static partial class Scenes
 		quiz.QuiztextNPRect = new Rect(0, 5, 86, 30);
 		quiz.ButtonRect = new Rect(0, 40, 100, 48);
 		quiz.DecideButtonRect = new Rect(-38, 88, 18, 10);
+		quiz.AnswerNPRect = new Rect(10, 4, 60, 34);
 	}
 }
