@@ -93,13 +93,7 @@ public static partial class Scenes
 		GameObject prefab = Prefab("LastRanking");
 		LastRankingManager manager = prefab.AddComponent<LastRankingManager>();
 		manager.BlackOutPrefab = BlackOutPrefab();
-		GameObject board = Prefab("LastRankingOrder");
-		LastRankingOrder order = board.AddComponent<LastRankingOrder>();
-		order.RankTex = RankTextures();
-		order.MainRect = new Rect(10, 10, 80, 80);
-		order.MySkin = Skin(3);
-		order.RankChildPrefab = RankRow<LastRankingChild>();
-		manager.LastRankingPrefab = board;
+		manager.LastRankingPrefab = RankingBoard<LastRankingOrder, LastRankingChild>();
 		return prefab;
 	}
 

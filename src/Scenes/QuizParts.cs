@@ -127,36 +127,31 @@ public static partial class Scenes
 			});
 		}
 
-		GameObject ranking = Prefab("QuizRanking");
-		QuizRanking rank = ranking.AddComponent<QuizRanking>();
-		rank.RankTex = RankTextures();
-		rank.MainRect = new Rect(10, 10, 80, 80);
-		rank.MySkin = Skin(3);
-		rank.RankChildPrefab = RankRow<RankingChild>();
-		awaker.RankingPrefab = ranking;
+		awaker.RankingPrefab = RankingBoard<QuizRanking, RankingChild>();
 		return awaker;
 	}
 
-	/// <summary>A rank picture for every ANSWER_TYPE.</summary>
-	static Texture[] RankTextures()
+	/// <summary>
+	/// A ranking board: a rank picture for every ANSWER_TYPE, and rows of rank picture, name,
+	/// coins and what is added.
+	/// </summary>
+	static GameObject RankingBoard<TBoard, TRow>() where TBoard : QuizRanking where TRow : RankingChild
 	{
-		Texture[] textures = Texs("RankTex", (int)ANSWER_TYPE.FALSE + 1);
-		for(int i = 0; i < textures.Length; i++)
+		TBoard board = Prefab(typeof(TBoard).Name).AddComponent<TBoard>();
+		board.RankTex = Texs("RankTex", (int)ANSWER_TYPE.FALSE + 1);
+		for(int i = 0; i < board.RankTex.Length; i++)
 		{
-			textures[i].name = "Rank" + (ANSWER_TYPE)i;
+			board.RankTex[i].name = "Rank" + (ANSWER_TYPE)i;
 		}
-		return textures;
-	}
-
-	/// <summary>A ranking row: rank picture, name, coins and what is added.</summary>
-	static GameObject RankRow<T>() where T : RankingChild
-	{
-		T row = Placeholders(Prefab(typeof(T).Name).AddComponent<T>());
+		board.MainRect = new Rect(10, 10, 80, 80);
+		board.MySkin = Skin(3);
+		TRow row = Placeholders(Prefab(typeof(TRow).Name).AddComponent<TRow>());
 		row.RankRect = new Rect(2, 10, 20, 80);
 		row.NameRect = new Rect(25, 10, 35, 80);
 		row.CoinRect = new Rect(62, 10, 18, 80);
 		row.PlusCoinRect = new Rect(82, 10, 16, 80);
-		return row.gameObject;
+		board.RankChildPrefab = row.gameObject;
+		return board.gameObject;
 	}
 
 	static GameObject QuizScene(string name, string scene, int prize)

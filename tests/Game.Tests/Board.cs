@@ -189,8 +189,8 @@ public static class Board
 		Play.TapOn("tex ExplainEndTex", 40);
 	}
 
-	/// <summary>The ranking's three steps, then the next round.</summary>
-	public static void CloseTheRanking()
+	/// <summary>The ranking's three steps (Space).</summary>
+	public static void StepTheRanking()
 	{
 		Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_RANKING);
 		Host.Run(40);
@@ -199,6 +199,12 @@ public static class Board
 			Host.Key(KeyCode.Space);
 			Host.Run(5);
 		}
+	}
+
+	/// <summary>The ranking's three steps, then the next round.</summary>
+	public static void CloseTheRanking()
+	{
+		StepTheRanking();
 		Until(() => MedicalGameManager.TurnInTurn == 0);
 		ReadMessages();
 	}

@@ -21,13 +21,7 @@ public class DebugTests
 		Assert.Null(Object.FindObjectOfType<TorFTournamentQuizBase>());
 		Assert.Equal(ANSWER_TYPE.FIRST, SingletonMonoBehaviour<QuizSelectAwaker>.Instance.TempAnswerRanks[0]);
 		Assert.Contains("button \"FastestFingerQuiz\"", Host.Screen());
-		Board.Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_RANKING);
-		Host.Run(40);
-		for(int i = 0; i < 3; i++)
-		{
-			Host.Key(KeyCode.Space);
-			Host.Run(5);
-		}
+		Board.StepTheRanking();
 		Board.Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_END);
 		Host.Run(40);
 		Assert.DoesNotContain("RankFIRST", Host.Screen());

@@ -40,13 +40,7 @@ public class EndTests
 			Play.TapOn(wrong, 5);
 		}
 		Board.ReadTheExplanation();
-		Board.Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.QUIZ_RANKING);
-		Host.Run(40);
-		for(int i = 0; i < 3; i++)
-		{
-			Host.Key(KeyCode.Space);
-			Host.Run(5);
-		}
+		Board.StepTheRanking();
 		Board.Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.LAST_RANKING);
 		int[] money = { 30, 50, 50 }, stars = { 1, 0, 2 }, happenings = { 2, 0, 1 };
 		for(int i = 0; i < 3; i++)

@@ -74,7 +74,7 @@ public class QuizTests
 		QuizData quiz = Open(7, QUIZ_TYPE.SORT);
 		Drag("label \"右心室\"", "label \"右心房\"");
 		Drag("label \"右心室\"", "label \"肺動脈\"");
-		string[] order = Host.Screen().Split('\n').Where(l => l.StartsWith("label \"右心") || l.StartsWith("label \"肺")).OrderBy(l => (int)Play.Center(l.Substring(0, l.IndexOf('"', 7) + 1)).y).Select(l => l.Split('"')[1]).ToArray();
+		string[] order = new[] { "右心室", "肺動脈", "右心房", "肺" }.OrderBy(n => Play.Center("label \"" + n + "\"").y).ToArray();
 		Assert.Equal(new[] { "右心房", "右心室", "肺動脈", "肺" }, order);
 		Play.TapOn("tex DecideTex");
 		Finish("TrueMark");
@@ -137,11 +137,7 @@ public class QuizTests
 		Play.TapOn("label \"左心室\"");
 		Finish("TrueMark");
 		Assert.Equal(MedicalGameManager.TURNSTATE.QUIZ_RANKING, MedicalGameManager.TurnState);
-		for(int i = 0; i < 3; i++)
-		{
-			Host.Key(KeyCode.Space);
-			Host.Run(5);
-		}
+		Board.StepTheRanking();
 		Board.Until(() => MedicalGameManager.TurnInTurn == 1);
 		Assert.Equal(26, Board.Player(0).NumOfMoney);
 		Assert.Equal(1, Board.Player(0).QuizRank);
