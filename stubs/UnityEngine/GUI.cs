@@ -38,7 +38,6 @@ namespace UnityEngine
 	public class GUISkin : ScriptableObject
 	{
 		public GUIStyle[] customStyles = new GUIStyle[0];
-		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), textField = new GUIStyle(), box = new GUIStyle();
 	}
 
 	/// <summary>One recorded GUI call.</summary>
@@ -60,7 +59,6 @@ namespace UnityEngine
 	{
 		public static Color color = Color.white;
 		public static int depth;
-		public static GUISkin skin = new GUISkin();
 
 		internal static readonly List<GUIItem> Items = new List<GUIItem>();
 		internal static int FieldIndex;
@@ -82,9 +80,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect rect, Texture image) { Record("tex", image == null ? "(none)" : image.name, rect); }
 		public static void Label(Rect rect, string text) { Record("label", "\"" + text + "\"", rect); }
 		public static void Label(Rect rect, string text, GUIStyle style) { Label(rect, text); }
-		public static void Label(Rect rect, Texture image) { DrawTexture(rect, image); }
 		public static bool Button(Rect rect, string text) { Record("button", "\"" + text + "\"", rect); return Ended(rect); }
-		public static bool Button(Rect rect, string text, GUIStyle style) { return Button(rect, text); }
 
 		/// <summary>Typed text goes to the field that was tapped last; Backspace takes its last character off.</summary>
 		public static string TextField(Rect rect, string text, int maxLength, GUIStyle style)
@@ -101,9 +97,6 @@ namespace UnityEngine
 			Record("field", "\"" + text + "\"" + (Focus == key ? " (focus)" : ""), rect);
 			return text;
 		}
-		public static string TextField(Rect rect, string text, int maxLength) { return TextField(rect, text, maxLength, skin.textField); }
-		public static string TextField(Rect rect, string text) { return TextField(rect, text, -1, skin.textField); }
-		public static string TextField(Rect rect, string text, GUIStyle style) { return TextField(rect, text, -1, style); }
 	}
 
 	public static class GUIUtility

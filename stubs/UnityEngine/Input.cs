@@ -42,7 +42,6 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return Now.KeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Now.KeysUp.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Now.KeysDown.Contains(key); }
 		public static bool anyKeyDown { get { return Now.KeysDown.Count > 0; } }
 
 		/// <summary>The mouse mirrors the first touch.</summary>
@@ -54,6 +53,5 @@ namespace UnityEngine
 		internal static void Remember() { if (Now.Touches.Count > 0) lastMouse = Now.Touches[0].position; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Now.Touches.Any(t => t.phase == TouchPhase.Began); }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && Now.Touches.Any(t => t.phase == TouchPhase.Ended); }
-		public static bool GetMouseButton(int button) { return button == 0 && Now.Touches.Count > 0 && Now.Touches[0].phase != TouchPhase.Ended; }
 	}
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool prefab;
 		public string tag = "Untagged";
-		public bool activeSelf { get; private set; } = true;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -65,8 +64,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		internal bool IsPrefab { get { return transform.root.gameObject.prefab; } }
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public void SetActive(bool value) { activeSelf = value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -85,7 +82,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			List<T> found = new List<T>();
-			if (!activeInHierarchy && !IsPrefab) return found.ToArray();
 			found.AddRange(components.OfType<T>().Where(c => !c.destroyed));
 			foreach (Transform child in transform) found.AddRange(child.gameObject.GetComponentsInChildren<T>());
 			return found.ToArray();
@@ -164,8 +160,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n && !c.destroyed); }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 

@@ -27,13 +27,12 @@ namespace UnityEngine
 
 		internal static IEnumerable<Object> Find(Type type)
 		{
-			if (type == typeof(GameObject)) return Objects().Where(o => o.activeInHierarchy).Cast<Object>();
-			return Objects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToList();
+			return Objects().SelectMany(o => o.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>().ToList();
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
 		{
-			return Objects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			return Objects().SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
 		}
 
 		internal static void Added(Component c)
@@ -121,7 +120,7 @@ namespace UnityEngine
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
 			if (batch != null) batch.AddRange(woken);
-			else foreach (MonoBehaviour mb in woken) if (root.activeInHierarchy) Awake(mb);
+			else foreach (MonoBehaviour mb in woken) Awake(mb);
 			return map[original];
 		}
 
@@ -129,7 +128,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(source.name);
 			go.tag = source.gameObject.tag;
-			go.SetActive(source.gameObject.activeSelf);
 			map[source.gameObject] = go;
 			map[source] = go.transform;
 			go.transform.parent = parent;
@@ -212,7 +210,7 @@ namespace UnityEngine
 			List<MonoBehaviour> built = batch;
 			batch = null;
 			foreach (MonoBehaviour mb in built) Deserialized(mb);
-			foreach (MonoBehaviour mb in built) if (!mb.gameObject.IsPrefab && mb.gameObject.activeInHierarchy) Awake(mb);
+			foreach (MonoBehaviour mb in built) if (!mb.gameObject.IsPrefab) Awake(mb);
 		}
 
 		internal static void Frame(FrameInput input)
@@ -229,7 +227,7 @@ namespace UnityEngine
 			}
 			foreach (string step in new[] { "FixedUpdate", "Update" })
 				foreach (MonoBehaviour mb in Behaviours())
-					if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, step);
+					if (mb.started && mb.enabled && !mb.destroyed) Call(mb, step);
 			foreach (Animator a in Object.FindObjectsOfType<Animator>()) if (a.enabled) a.Tick(Time.deltaTime);
 			foreach (AudioSource s in Object.FindObjectsOfType<AudioSource>()) s.Tick(Time.deltaTime);
 			Physics.Step(Time.deltaTime);
