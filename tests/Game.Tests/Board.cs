@@ -189,6 +189,20 @@ public static class Board
 		Play.TapOn("tex ExplainEndTex", 40);
 	}
 
+	/// <summary>Stops the round's roulette on fastest finger (10 frames); every player answers wrong, then reads the explanation.</summary>
+	public static void FastestFingerAllWrong(int players)
+	{
+		Spin(10);
+		FastestFingerQuizBase quiz = Object.FindObjectOfType<FastestFingerQuizBase>();
+		string wrong = "label \"" + quiz.SelectsText[((int)quiz.Question_Answer + 1) % 4] + "\"";
+		for(int player = 0; player < players; player++)
+		{
+			WaitForTheAnswer(wrong);
+			Play.TapOn(wrong, 5);
+		}
+		ReadTheExplanation();
+	}
+
 	/// <summary>The ranking's three steps (Space).</summary>
 	public static void StepTheRanking()
 	{

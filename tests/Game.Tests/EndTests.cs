@@ -31,15 +31,7 @@ public class EndTests
 		Board.EndTurn();
 		Board.EndTurn();
 		Board.EndTurn();
-		Board.Spin(10);
-		FastestFingerQuizBase quiz = Object.FindObjectOfType<FastestFingerQuizBase>();
-		string wrong = "label \"" + quiz.SelectsText[((int)quiz.Question_Answer + 1) % 4] + "\"";
-		for(int player = 0; player < 3; player++)
-		{
-			Board.WaitForTheAnswer(wrong);
-			Play.TapOn(wrong, 5);
-		}
-		Board.ReadTheExplanation();
+		Board.FastestFingerAllWrong(3);
 		Board.StepTheRanking();
 		Board.Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.LAST_RANKING);
 		int[] money = { 30, 50, 50 }, stars = { 1, 0, 2 }, happenings = { 2, 0, 1 };

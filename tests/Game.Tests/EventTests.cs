@@ -48,15 +48,7 @@ public class EventTests
 	{
 		FirstPlayerBuysTheHeart();
 		Board.EndTurn();
-		Board.Spin(10);
-		FastestFingerQuizBase quiz = Object.FindObjectOfType<FastestFingerQuizBase>();
-		string wrong = "label \"" + quiz.SelectsText[((int)quiz.Question_Answer + 1) % 4] + "\"";
-		for(int player = 0; player < 2; player++)
-		{
-			Board.WaitForTheAnswer(wrong);
-			Play.TapOn(wrong, 5);
-		}
-		Board.ReadTheExplanation();
+		Board.FastestFingerAllWrong(2);
 		Board.CloseTheRanking();
 		Board.Until(() =>
 		{

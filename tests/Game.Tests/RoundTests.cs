@@ -16,6 +16,17 @@ public class RoundTests
 		Board.Spin(spin);
 	}
 
+	/// <summary>The players still in answer one question in turn, right or wrong, then read the explanation.</summary>
+	static void AnswerInTurn(TorFTournamentQuizBase quiz, params bool[] rights)
+	{
+		foreach(bool right in rights)
+		{
+			Board.WaitForTheAnswer("tex TrueTex 192,336 384x192\n");
+			Play.TapOn(quiz.Question_Answer == right ? "tex TrueTex" : "tex FalseTex", 5);
+		}
+		Board.ReadTheExplanation();
+	}
+
 	[Fact]
 	public void TheTournamentDropsWrongAnswersAndRanksByPoints()
 	{
@@ -23,20 +34,10 @@ public class RoundTests
 		int[] before = { Board.Player(0).NumOfMoney, Board.Player(1).NumOfMoney, Board.Player(2).NumOfMoney };
 		TorFTournamentQuizBase quiz = Object.FindObjectOfType<TorFTournamentQuizBase>();
 		Assert.NotNull(quiz);
-		foreach(bool right in new[] { true, false, true })
-		{
-			Board.WaitForTheAnswer("tex TrueTex 192,336 384x192\n");
-			Play.TapOn(quiz.Question_Answer == right ? "tex TrueTex" : "tex FalseTex", 5);
-		}
-		Board.ReadTheExplanation();
+		AnswerInTurn(quiz, true, false, true);
 		Assert.Contains("tex DropOutTex 74,360", Host.Screen());
 
-		foreach(bool right in new[] { true, false })
-		{
-			Board.WaitForTheAnswer("tex TrueTex 192,336 384x192\n");
-			Play.TapOn(quiz.Question_Answer == right ? "tex TrueTex" : "tex FalseTex", 5);
-		}
-		Board.ReadTheExplanation();
+		AnswerInTurn(quiz, true, false);
 		Assert.Equal(new[] { ANSWER_TYPE.FIRST, ANSWER_TYPE.FALSE, ANSWER_TYPE.SECOND }, SingletonMonoBehaviour<QuizSelectAwaker>.Instance.TempAnswerRanks);
 
 		Board.CloseTheRanking();
