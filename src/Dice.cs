@@ -171,6 +171,14 @@ public class Dice : MonoBehaviour
         Destroy (any, 1);
     }
 
+    // 着地する前に消されたサイコロはイベント状態を戻す
+    void OnDestroy()
+    {
+        if(diceState == DICE_STATE.ROTATE || diceState == DICE_STATE.BOUND){
+            MedicalGameManager.EventState = MedicalGameManager.EVENTSTATE.NONE;
+        }
+    }
+
     private void inisialize(){
         rigidbody.maxAngularVelocity = 10000f;
         rotspeed = speed;

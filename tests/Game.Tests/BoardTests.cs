@@ -32,6 +32,23 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void TheMapTabTappedDuringTheRollComesBackToTheRoll()
+	{
+		Board.Start(1);
+		Board.Press(MenuItem.MOITEM.DICE, KeyCode.V);
+		Board.Until(() => MedicalGameManager.TurnState == MedicalGameManager.TURNSTATE.DICE);
+		Host.Run(30);
+		Play.TapOn("tex MAPOnTex", 40);
+		Assert.Equal(MedicalGameManager.TURNSTATE.MAP, MedicalGameManager.TurnState);
+		Play.TapOn("tex MAPBackTex", 40);
+
+		Assert.Equal(MedicalGameManager.EVENTSTATE.NONE, MedicalGameManager.EventState);
+		Assert.Equal(MedicalGameManager.TURNSTATE.DICE, MedicalGameManager.TurnState);
+		Assert.InRange(Board.Throw(), 1, 6);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void AForkOffersEveryRoadFromEitherEnd()
 	{
 		Board.Start(1);
