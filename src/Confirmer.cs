@@ -177,11 +177,11 @@ public class Confirmer : TextManager
                 {
                     YesButtonAction();
                 }
-                if (isInRectangle(pos, noRect) && isNoPush)
+                else if (isInRectangle(pos, noRect) && isNoPush)
                 {
                     NoButtonAction();
                 }
-                if (isInRectangle(pos, backRect))
+                else if (isInRectangle(pos, backRect))
                 {
                     InTextUpdate();
                 }

@@ -15,7 +15,8 @@ public class EventTests
 		Board.ReadMessages();
 		Host.Run(15);
 		Assert.Contains("label \"この土地を購入しますか？\\n10コイン必要です.\"", Host.Screen());
-		Board.Answer(true);
+		Play.TapOn("tex YesTex", 15);
+		Board.ReadMessages();
 
 		CharaBase buyer = Board.Player(0);
 		Assert.Equal(10, buyer.NumOfMoney);
@@ -69,6 +70,8 @@ public class EventTests
 		Board.ReadMessages();
 		Host.Run(15);
 		Assert.Contains("label \"この土地を再購入しますか？\\n30コイン必要です.\"", Host.Screen());
+		Assert.Contains("tex YesTex ", Host.Screen());
+		Assert.Contains("tex NoTex ", Host.Screen());
 		Board.Answer(true);
 
 		Assert.Equal(1, Heart.OwnerID);
@@ -76,6 +79,7 @@ public class EventTests
 		Assert.Equal(1, Board.Player(1).NumOfStar);
 		Assert.Equal(10, Board.Player(1).NumOfMoney);
 		Assert.Equal("OwnerTWO", Heart.GridObj.renderer.material.name);
+		Play.NoErrors();
 	}
 
 	[Fact]
