@@ -36,7 +36,7 @@ public static partial class Scenes
 		book.SortRect = new Rect(10, 44, 80, 10);
 		book.InputRect = new Rect(10, 56, 80, 10);
 		book.BackButtonRect = new Rect(10, 82, 80, 10);
-		book.ScroleLineRect = new Rect(1, 0, 3, 90);
+		book.ScroleLineRect = new Rect(0, 0, 3, 90);
 		book.ScroleBallRect = new Rect(0, 0, 100, 5);
 		book.ScroleChildAspect = 4;
 		PlayAnimator(book);
