@@ -346,13 +346,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The last frame's GUI, back to front (higher depth first), one line an item; then each
+		/// The last frame's GUI that lies on the screen, back to front (higher depth first), one line an item; then each
 		/// collider at its screen point, each TextMesh text and each AudioSource playing.
 		/// </summary>
 		public static string Screen()
 		{
 			StringBuilder sb = new StringBuilder();
-			foreach (GUIItem item in GUI.Items.OrderByDescending(i => i.Depth).ThenBy(i => i.Order)) sb.AppendLine(item.ToString());
+			foreach (GUIItem item in GUI.Items.OrderByDescending(i => i.Depth).ThenBy(i => i.Order))
+				if (item.Rect.xMax > 0 && item.Rect.x < UnityEngine.Screen.width && item.Rect.yMax > 0 && item.Rect.y < UnityEngine.Screen.height) sb.AppendLine(item.ToString());
 			Camera cam = Camera.main;
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{

@@ -52,7 +52,7 @@ public class GuideBookTests
 
 		Host.Drag(700, 600, 700, 100);
 		Host.Run(30);
-		Assert.Equal(new[] { "009", "001", "007", "002" }, Rows());
+		Assert.Equal(new[] { "001", "007", "002" }, Rows());
 		Play.TapOn("tex BackButtonTex", 40);
 		Assert.Equal(MedicalGameManager.TURNSTATE.TITLE, MedicalGameManager.TurnState);
 		Assert.Contains("tex StartTex 448,324 384x86", Host.Screen());
