@@ -72,6 +72,8 @@ public class CharaMaker : MonoBehaviour
 		{
 			if(transform.parent.GetComponent<GameSceneManager>().PlayerList[i] != null)
 			{
+				// The start square goes back to the free ones for the next run.
+				CharaIniPos[CharaIniPos.IndexOf(null)] = transform.parent.GetComponent<GameSceneManager>().PlayerList[i].GetComponent<CharaBase>().StartPos;
 				Destroy(transform.parent.GetComponent<GameSceneManager>().PlayerList[i]);
 			}
 		}

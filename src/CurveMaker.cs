@@ -44,7 +44,7 @@ public class CurveMaker : MonoBehaviour
 		Vector2[] allTouchPoints = new Vector2[2];
 		for (int i = 0; i < CurveList.Count - 1; i++) {
 			if (i == 0) {
-				allTouchPoints = GetTouchPoints (Vec3to2xz (CurveList [i].position), Vec3to2xz (CurveList [i + 1].position), WidthRad / 2, InnerRadList [i + 1], Vec3to2xz (AspectList [i].position), false); 
+				allTouchPoints = GetTouchPoints (Vec3to2xz (CurveList [i].position), Vec3to2xz (CurveList [i + 1].position), WidthRad / 2, i == CurveList.Count - 2 ? WidthRad / 2 : InnerRadList [i + 1], Vec3to2xz (AspectList [i].position), false); 
 			} else if (i == CurveList.Count - 2) {
 				// For the last link the circles are passed in reverse, so its two touch points are
 				// added back-to-front below to keep the list in path order.
@@ -54,7 +54,7 @@ public class CurveMaker : MonoBehaviour
 			}
 			// touchPoints holds two entries per link, in path order: the first on circle i (or the
 			// start), the second on circle i + 1 (or the end).
-			if (i == CurveList.Count - 2) {
+			if (i == CurveList.Count - 2 && i > 0) {
 				touchPoints.Add (allTouchPoints [1]);
 				touchPoints.Add (allTouchPoints [0]);
 			} else {
@@ -135,13 +135,13 @@ public class CurveMaker : MonoBehaviour
 		}
 		for (int i = 0; i < CurveList.Count - 1; i++) {
 			if (i == 0) {
-				allTouchPoints = GetTouchPoints (Vec3to2xz (CurveList [i].position), Vec3to2xz (CurveList [i + 1].position), WidthRad / 2, InnerRadList [i + 1], Vec3to2xz (AspectList [i].position), false); 
+				allTouchPoints = GetTouchPoints (Vec3to2xz (CurveList [i].position), Vec3to2xz (CurveList [i + 1].position), WidthRad / 2, i == CurveList.Count - 2 ? WidthRad / 2 : InnerRadList [i + 1], Vec3to2xz (AspectList [i].position), false); 
 			} else if (i == CurveList.Count - 2) {
 				allTouchPoints = GetTouchPoints (Vec3to2xz (CurveList [i + 1].position), Vec3to2xz (CurveList [i].position), WidthRad / 2, InnerRadList [i], Vec3to2xz (AspectList [i].position), false); 
 			} else {
 				allTouchPoints = GetTouchPoints (Vec3to2xz (CurveList [i].position), Vec3to2xz (CurveList [i + 1].position), InnerRadList [i], InnerRadList [i + 1], Vec3to2xz (AspectList [i].position), true); 
 			}
-			if (i == CurveList.Count - 2) {
+			if (i == CurveList.Count - 2 && i > 0) {
 				touchPoints.Add (allTouchPoints [1]);
 				touchPoints.Add (allTouchPoints [0]);
 			} else {
@@ -367,10 +367,10 @@ public class CurveMaker : MonoBehaviour
 			vec = touchPoints [touchPoints.Count - 1] + vec * WidthRad;
 			vertices [2] = new Vector3 (vec.x, CurveList [CurveList.Count - 1].position.y, vec.y);
 			vertices [3] = new Vector3 (touchPoints [touchPoints.Count - 1].x, CurveList [CurveList.Count - 1].position.y, touchPoints [touchPoints.Count - 1].y);
-			uvs [0].x = 0.0f;
-			uvs [0].y = 0.0f;
-			uvs [1].x = 0;
-			uvs [1].y = 1;
+			uvs [3].x = 0.0f;
+			uvs [3].y = 0.0f;
+			uvs [2].x = 0;
+			uvs [2].y = 1;
 			triangles [0] = 1;
 			triangles [1] = 0;
 			triangles [2] = 2;	

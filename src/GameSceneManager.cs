@@ -127,9 +127,8 @@ public class GameSceneManager : SingletonMonoBehaviour<GameSceneManager>
                         MedicalGameManager.TextManagerInstance.TextEnableColor("設定ボタンをタップするといろいろ設定できます");
                         MedicalGameManager.TextManagerInstance.TextEnableColor("音量、テキストスピード、キャラクタスピードなどを設定できます");
                         MedicalGameManager.TextManagerInstance.TextEnableColor("このチュートリアルのON/OFFも切り替えれます");
-                        // Never true here, since TurnInTurn is below PlayerMaxNum after the
-                        // earlier check.
-                        if (MedicalGameManager.TurnInTurn >= MedicalGameManager.PlayerMaxNum)
+                        // Shown on the last player's turn of that round.
+                        if (MedicalGameManager.TurnInTurn >= MedicalGameManager.PlayerMaxNum - 1)
                         {
                             MedicalGameManager.TextManagerInstance.TextEnableColor("以上でチュートリアルを終了します");
                         }

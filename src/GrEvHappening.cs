@@ -30,11 +30,11 @@ public class GrEvHappening : MonoBehaviour {
 		//確率の振り分けを行う
 		//乱数の取得
 		int allRate = WarpRate + PlusRate + MinusRate + StarRate;
-		// The upper bound is exclusive, so random runs from 0 to allRate. The top value allRate
-		// matches no branch, and then no event fires.
-		random = Random.Range(0, allRate+1);
+		// The upper bound is exclusive, so random runs from 0 to allRate - 1 and always picks an
+		// event.
+		random = Random.Range(0, allRate);
 
-        // Counted for every happening, including the case where no event fires.
+        // Counted for every happening.
         SingletonMonoBehaviour<GameSceneManager>.Instance.PlayerList[MedicalGameManager.TurnInTurn].GetComponent<CharaBase>().HappeningRank++;
 
         //軍資金をランダムにする

@@ -33,10 +33,9 @@ public class ItemIcon : BaseButton {
 	}
 	
 	/// <summary>
-	/// Input is polled in FixedUpdate, so a Began touch can be missed or read more than once
-	/// depending on frame timing.
+	/// Input is polled once a frame, so each Began touch is read once.
 	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE)return;
 		TouchAction();
 	}

@@ -43,7 +43,7 @@ public class MapManager : BaseButton {
 		zoomVec=Vector3.zero;
 	}
 
-	void FixedUpdate(){
+	void Update(){
 		if(MedicalGameManager.CheckTurnState(NotWorkTurnState)==false){
 			// Leaving the map after a dice-time entry comes back through MAP_BACK and goes on to
 			// DICE_INI.

@@ -63,6 +63,14 @@ public class BoardTests
 		Board.Until(() => Object.FindObjectsOfType<DistinationArrow>().Length == 2);
 		targets = Object.FindObjectsOfType<DistinationArrow>().Select(a => a.Array.Last().name).OrderBy(n => n).ToArray();
 		Assert.Equal(new[] { "Square1", "Square9" }, targets);
+
+		// Each road's strip begins at its first square and ends at its second.
+		foreach(RoadBase road in Object.FindObjectsOfType<RoadBase>())
+		{
+			Vector3[] strip = road.GetComponent<MeshFilter>().sharedMesh.vertices;
+			Assert.InRange((strip[0] - road.StartGrid.transform.position).magnitude, 0, 0.51f);
+			Assert.InRange((strip[3] - road.EndGrid.transform.position).magnitude, 0, 0.51f);
+		}
 	}
 
 	[Fact]
