@@ -78,7 +78,7 @@ public class BGMManager : SingletonMonoBehaviour<BGMManager>
                 // While SEOFF, t is not advanced, so volumes stay scaled by OffVolume at whatever
                 // point the fade had reached.
                 SetVolume(nowPlayingBGM, OffVolume * t * MedicalGameManager.BGMVolume);
-                SetVolume(beforePlayingBGM, OffVolume * (1 * t) * MedicalGameManager.BGMVolume);
+                SetVolume(beforePlayingBGM, OffVolume * (1 - t) * MedicalGameManager.BGMVolume);
                 break;
         }
 

@@ -298,6 +298,12 @@ public class GuidBookManager : TitleBase
             // rect test.
             nowTouchPos.y = Screen.height - nowTouchPos.y;
 
+            // A drag is measured from where its touch began, wherever that was.
+            if (touch.phase == TouchPhase.Began)
+            {
+                iniTouchPos = nowTouchPos;
+            }
+
             // The list area spans the full height of the back rect, not only one row.
             Rect r = new Rect(childBaseRect.x, backBaseRect.y,
                             childBaseRect.width, backBaseRect.height);
@@ -384,7 +390,7 @@ public class GuidBookManager : TitleBase
                 }
 
             }
-            else
+            if (!isInRectangle(nowTouchPos, backButtonRect))
             {
                 isPushBack = false;
             }
@@ -774,9 +780,8 @@ public class GuidBookManager : TitleBase
             }
             else if (scroleValue > ScroleValueMax())
             {
-                // Past the end the ball stops at the bottom, using the track width as the ball
-                // size.
-                scroleBallRect.y = scroleLineRect.yMax - scroleLineRect.width;
+                // Past the end the ball stops at the bottom of the track.
+                scroleBallRect.y = scroleLineRect.yMax - scroleBallRect.width;
             }
             else
             {

@@ -45,6 +45,11 @@ public class HelpManager : BaseButton {
 		if(Aninum > 0 && isHelp)
 		{
 			PictTex = HelpDataPrefab[(int)MedicalGameManager.TurnState].GetComponent<HelpData>().HelpTexes;
+			// The page index may outrun a shorter page set after the turn state changes.
+			if(PictTex.Length <= helpIndex)
+			{
+				helpIndex = 0;
+			}
 		}
 		switch(guiState){
 		case GUI_STATE.IN:
@@ -56,11 +61,6 @@ public class HelpManager : BaseButton {
 			{
 				guiState = GUI_STATE.ON;
 				Aninum = 1;
-			}
-			// The page index may outrun a shorter page set after the turn state changes.
-			if(PictTex.Length <= helpIndex)
-			{
-				helpIndex = 0;
 			}
 			break;
 		case GUI_STATE.ON:

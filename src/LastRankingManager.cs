@@ -275,9 +275,12 @@ public class LastRankingManager : MonoBehaviour
 			break;
 		case LAST_STATE.LOAD:
 			//タイトルに戻る部分
-			GameObject obj = (GameObject)Instantiate(BlackOutPrefab);
-			obj.transform.parent = transform;
-			obj.GetComponent<BlackOut>().SceneName = "Title";
+			if(!actioned){
+				GameObject obj = (GameObject)Instantiate(BlackOutPrefab);
+				obj.transform.parent = transform;
+				obj.GetComponent<BlackOut>().SceneName = "Title";
+				actioned = true;
+			}
 			break;
 		}
 	}

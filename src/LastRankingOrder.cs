@@ -36,6 +36,8 @@ public class LastRankingOrder : QuizRanking
 				Aninum += InstanceAndSet (MedicalGameManager.PlayerMaxNum - 2);
 			} else if (Aninum < 0.75f) {
 				Aninum += InstanceAndSet (MedicalGameManager.PlayerMaxNum - 3);
+			} else if (Aninum < 1f) {
+				Aninum += InstanceAndSet (MedicalGameManager.PlayerMaxNum - 4);
 			} else if (Aninum > 1f) {
 				Aninum += InstanceAndSet (MedicalGameManager.PlayerMaxNum - 1);
 				Aninum += InstanceAndSet (MedicalGameManager.PlayerMaxNum - 2);

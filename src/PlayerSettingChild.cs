@@ -60,8 +60,8 @@ public class PlayerSettingChild : MonoBehaviour
             return;
         }
         TouchAction();
-        // Set from the global flag every frame, which overwrites the local toggle.
-        isCPU = MedicalGameManager.IsUseCPU;
+        // A card can be a CPU only while the global flag allows CPUs.
+        isCPU = MedicalGameManager.IsUseCPU && isCPU;
 	}
     void OnGUI()
     {

@@ -81,6 +81,10 @@ public class QuizRanking : BaseButton
 					{
 						Aninum += InstanceAndSet(MedicalGameManager.PlayerMaxNum - 3);
 					}
+					else if (Aninum < 1.0f)
+					{
+						Aninum += InstanceAndSet(MedicalGameManager.PlayerMaxNum - 4);
+					}
 					else
 						if (Aninum > 1.0f)
 						{

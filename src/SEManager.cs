@@ -98,8 +98,8 @@ public class SEManager : SingletonMonoBehaviour<SEManager>{
 	}
 	
 	bool IsPlayng(int index){
-		// The last slot always reports not playing, so it can never hold the music down.
-		if(index == SES.Length-1) return false;
+		// An index past the last slot reports not playing.
+		if(index > SES.Length-1) return false;
 		
 		return SES[index].isPlaying;
 	}

@@ -182,7 +182,7 @@ public class SliderManager : MonoBehaviour
 				}else {
 					PointerRect.x = touch.position.x - (PointerRect.width / 2.0f);
 				}
-				// The drag and its sound end only when the first touch ends.
+				// The drag ends, with its sound, when the first touch ends.
 				if(touch.phase == TouchPhase.Ended) {
 					PointerMoveFlag = false;
 					if((bool)SingletonMonoBehaviour<SEManager>.Instance) {
@@ -191,6 +191,10 @@ public class SliderManager : MonoBehaviour
 				}
 			}
 			
+		}else {
+			// With no touch left, as after a cancelled touch or one released while updates were
+			// paused, the drag is over.
+			PointerMoveFlag = false;
 		}
 	}
 

@@ -128,7 +128,8 @@ public class TextManager : GameSceneBase {
 		// The A key stands in for a tap when no touch screen is present.
 		if(Input.GetKeyUp(KeyCode.A)) InTextUpdate();
 		
-		for(int i = 0; i < Input.touchCount; i++){
+		// Once a touch or the key has closed the text, later touches in the frame are ignored.
+		for(int i = 0; i < Input.touchCount && guiState == GUI_STATE.ON; i++){
 			Touch touch = Input.GetTouch(i);
 			Vector2 touchPos = touch.position;
 			touchPos.y = Screen.height - touchPos.y;
@@ -198,6 +199,8 @@ public class TextManager : GameSceneBase {
 		for(int i = 0; i < array.Length;i++){
 			array[i] = tarray[i];
 		}
+		// The new lines start uncoloured.
+		isUseColor = null;
 		
 		TextEnable();
 	}

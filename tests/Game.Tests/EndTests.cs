@@ -61,6 +61,8 @@ public class EndTests
 		Play.Tap(640, 300, 40);
 		Expect("Thank you for playing!");
 		Board.ReadMessages();
+		Host.Run(5);
+		Assert.Single(Object.FindObjectsOfType<BlackOut>());
 		Board.Until(() => Application.loadedLevelName == "Title", 200);
 		Host.Run(45);
 		Assert.Equal(MedicalGameManager.TURNSTATE.TITLE, MedicalGameManager.TurnState);
