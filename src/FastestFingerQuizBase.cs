@@ -215,7 +215,7 @@ public class FastestFingerQuizBase : FourSelectionQuizBase {
             }
             if (this.isUsePicture) {
                 this.extendScaleHistory = 1.0f;
-                exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), QuizPicture.width / QuizPicture.height);
+                exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), (float)QuizPicture.width / QuizPicture.height);
                 extendScale = exqpRect.width / QuizPicture.width;
             }
         }
@@ -270,7 +270,7 @@ public class FastestFingerQuizBase : FourSelectionQuizBase {
                 TouchAction();
                 if (this.isUsePicture) {
                     this.extendScaleHistory = 1.0f;
-                    exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), QuizPicture.width / QuizPicture.height);
+                    exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), (float)QuizPicture.width / QuizPicture.height);
                     extendScale = exqpRect.width / QuizPicture.width;
                 }
                 TouchActionExplain();

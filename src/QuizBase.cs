@@ -152,6 +152,7 @@ public class QuizBase : TextManager {
 		// Debug shortcut: Backspace jumps straight to the end of the quiz, whatever the current
 		// state.
 		if(MedicalGameManager.DebugMode && Input.GetKeyDown(KeyCode.Backspace)){
+			quizState = QUIZ_STATE.END;
 			ENDUpdate();
 		}
 	}

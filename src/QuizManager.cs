@@ -191,6 +191,9 @@ public class QuizManager : MonoBehaviour
                 explainStyle.fontSize = (int)(explainStyle.fontSize * ETSe);
                 transform.parent.GetComponent<QuizBase>().ETStyle = explainStyle;
             }
+            // A block that ran to the end of the file leaves no line to check.
+            if (i >= textArray.Length)
+                break;
             // Runs on the same line the block above stopped on, so an answer or choice marker is
             // still checked after a q or e block ends.
             switch (DebugQT)

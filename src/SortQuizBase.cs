@@ -146,7 +146,7 @@ public class SortQuizBase : QuizBase {
 		// 押す方のための調整
 		if (isUsePicture) {
 			extendScaleHistory = 1;
-			exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), QuizPicture.width / QuizPicture.height);
+			exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), (float)QuizPicture.width / QuizPicture.height);
 			extendScale = exqpRect.width / QuizPicture.width;
 		}
 
@@ -155,7 +155,7 @@ public class SortQuizBase : QuizBase {
 		// 差し替えのための調整
 		if (isUsePicture) {
 			extendScaleHistory = 1;
-			exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), QuizPicture.width / QuizPicture.height);
+			exqpRect = MedicalGameManager.SetAspectRect(new Rect(0, 0, Screen.width, Screen.height), (float)QuizPicture.width / QuizPicture.height);
 			extendScale = exqpRect.width / QuizPicture.width;
 		}
 
@@ -177,9 +177,9 @@ public class SortQuizBase : QuizBase {
 			quiztextRect = MedicalGameManager.SetRect(QuiztextRect, mode);
 			buttonRect = MedicalGameManager.SetRect(ButtonRect, mode);
 			qpRect = MedicalGameManager.SetRect(QPRect, mode);
-			qpRect = MedicalGameManager.SetAspectRect(qpRect, QuizPicture.width / QuizPicture.height);
+			qpRect = MedicalGameManager.SetAspectRect(qpRect, (float)QuizPicture.width / QuizPicture.height);
 			qpRectExplain = MedicalGameManager.SetRect(QPRectExplain, mode);
-			qpRectExplain = MedicalGameManager.SetAspectRect(qpRectExplain, QuizPicture.width / QuizPicture.height);
+			qpRectExplain = MedicalGameManager.SetAspectRect(qpRectExplain, (float)QuizPicture.width / QuizPicture.height);
 			answerRect = MedicalGameManager.SetRect(AnswerRect, mode);
 			ansIsRect = MedicalGameManager.SetRect(AnsIsRect, mode);
 		}
@@ -206,7 +206,7 @@ public class SortQuizBase : QuizBase {
 			// The first row reaches from the top of the screen and the last to the bottom, so a
 			// drag above or below the list still lands on the top or bottom choice.
 			quizbuttonRects[0] = new Rect(0,  0, Screen.width, buttonRect.yMin + buttonHeight + (blankHeight / 2.0f));
-			quizbuttonRects[1] = new Rect(0, quizbuttonRects[0].yMax + blankHeight / 2.0f, Screen.width, buttonHeight + blankHeight);
+			quizbuttonRects[1] = new Rect(0, quizbuttonRects[0].yMax, Screen.width, buttonHeight + blankHeight);
 			quizbuttonRects[2] = new Rect(0, quizbuttonRects[1].yMax, Screen.width, buttonHeight + blankHeight);
 			quizbuttonRects[3] = new Rect(0, quizbuttonRects[2].yMax, Screen.width, Screen.height - quizbuttonRects[2].yMax);
 		}
@@ -219,7 +219,7 @@ public class SortQuizBase : QuizBase {
 	protected void SetQuizButton(Rect buttonrect) {
 		// Buttons take the middle three fifths of the width and a quarter of the height each; for
 		// a 400x400 rect that is 240 wide and 100 tall, less the vertical gap.
-		buttonX = buttonrect.x + (Screen.width / 5.0f);
+		buttonX = buttonrect.x + (buttonrect.width / 5.0f);
 		buttonWidth = (buttonrect.width * 3.0f) / 5.0f;
 		buttonHeight = (buttonrect.height / 4.0f);
 		quizbuttonRect_A = new Rect(buttonX,  buttonrect.y                    , buttonWidth, buttonHeight - blankHeight);

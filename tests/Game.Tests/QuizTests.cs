@@ -16,13 +16,17 @@ public class QuizTests
 		return data.GetQuizList(type).Single(q => q.QuizNumber == number);
 	}
 
-	/// <summary>Waits for the mark, reads the explanation and ends the quiz.</summary>
-	static void Finish(string mark)
+	/// <summary>Waits for the mark, reads the explanation (and checks it, where asked) and ends the quiz.</summary>
+	static void Finish(string mark, System.Action explanation = null)
 	{
 		Host.Run(3);
 		Assert.Contains("tex " + mark, Host.Screen());
 		Host.Run(90);
 		Assert.Contains("label \"答えは\"", Host.Screen());
+		if(explanation != null)
+		{
+			explanation();
+		}
 		Play.TapOn("tex ExplainEndTex", 60);
 		Assert.Null(Object.FindObjectOfType<QuizBase>());
 	}
@@ -43,6 +47,12 @@ public class QuizTests
 		Finish("FalseMark");
 		Assert.Equal(2, quiz.NumOfQuestions);
 		Assert.Equal(1, quiz.NumOfCollects);
+
+		// An explanation that runs to the end of the file, with no closing marker, is read too.
+		quiz.TextData = new TextAsset("q\n心臓は4つの部屋に\n分かれている.\nqe\na\nt\ne\n4つの部屋からなる.\n");
+		Open(1, QUIZ_TYPE.TRUE_OR_FALSE);
+		Play.TapOn("tex TrueTex");
+		Finish("TrueMark", () => Assert.Contains("label \"4つの部屋からなる.\\n\"", Host.Screen()));
 		Play.NoErrors();
 	}
 
@@ -77,7 +87,13 @@ public class QuizTests
 		string[] order = new[] { "右心室", "肺動脈", "右心房", "肺" }.OrderBy(n => Play.Center("label \"" + n + "\"").y).ToArray();
 		Assert.Equal(new[] { "右心房", "右心室", "肺動脈", "肺" }, order);
 		Play.TapOn("tex DecideTex");
-		Finish("TrueMark");
+		Finish("TrueMark", () =>
+		{
+			// The answer rows stand in the middle of the answer rect.
+			SortQuizBase sort = Object.FindObjectOfType<SortQuizBase>();
+			Rect answer = MedicalGameManager.RectTimes(MedicalGameManager.SetRect(sort.AnswerNPRect, sort.mode), 0.8f, TextAnchor.LowerCenter);
+			Assert.InRange(Play.Center("label \"肺\"").x, answer.center.x - 1, answer.center.x + 1);
+		});
 
 		Open(7, QUIZ_TYPE.SORT);
 		Play.TapOn("tex DecideTex");
