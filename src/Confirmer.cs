@@ -151,7 +151,8 @@ public class Confirmer : TextManager
             YesButtonAction();
         }
 
-        for (int i = 0; i < Input.touchCount; i++)
+        // Once an answer has closed the box, later touches in the frame are ignored.
+        for (int i = 0; i < Input.touchCount && guiState == GUI_STATE.ON; i++)
         {
             Touch touch = Input.GetTouch(i);
             Vector2 pos = touch.position;//Unity上の座標
