@@ -87,7 +87,7 @@ public class BGMManager : SingletonMonoBehaviour<BGMManager>
 
     public void AllStop()
     {
-        for (int i = 0; i < (int)BGMS.Length; ++i)
+        for (int i = 0; i < BGMS.Length; ++i)
         {
             if (BGMS[i].isPlaying) BGMS[i].Stop();
         }

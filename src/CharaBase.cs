@@ -218,7 +218,7 @@ public class CharaBase : MonoBehaviour {
 					limitedMoveTime = MedicalGameManager.PlayerSpeed * (NextDist(nowDistIndex)/dist);
 				}
 
-				float distRatio = (float)moveTime / limitedMoveTime;
+				float distRatio = moveTime / limitedMoveTime;
 
 				if(distRatio > 1.0f)
 				{
@@ -464,7 +464,7 @@ public class CharaBase : MonoBehaviour {
 
 		Quaternion targetRotation;
 
-		targetRotation = Quaternion.Euler(new Vector3(CharaObj.transform.eulerAngles.x, (float)aspect, CharaObj.transform.eulerAngles.z));
+		targetRotation = Quaternion.Euler(new Vector3(CharaObj.transform.eulerAngles.x, aspect, CharaObj.transform.eulerAngles.z));
 		
 		// Eases toward the target yaw by a factor of deltaTime * RotateSpeed each frame instead of
 		// snapping to it.

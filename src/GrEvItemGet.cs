@@ -24,7 +24,7 @@ public class GrEvItemGet : MonoBehaviour {
 			allRate += ItemGeneRates[i];
 		}
 		//ランダムな整数を生成する(最大値は発生天下を集計した値)
-		int random = (int)Random.Range(0, allRate);
+		int random = Random.Range(0, allRate);
 		int rate = 0;
 		int spawnNum = 0;
 		//フォーがループ

@@ -80,7 +80,7 @@ public class HelpManager : BaseButton {
 
 	void OnGUI(){
 		if(!isHelp)return;
-		GUI.depth = (int)-10;
+		GUI.depth = -10;
 		// Closed: the tab is drawn at the left edge and hidden while any event runs.
 		if(Aninum == 0f){
 			if(MedicalGameManager.EventState != MedicalGameManager.EVENTSTATE.NONE)return;

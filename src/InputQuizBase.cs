@@ -161,7 +161,7 @@ public class InputQuizBase : QuizBase
         {
             // The effect is parented to this object so it goes away with the quiz when OnDeath
             // runs.
-            effectObj = (GameObject)Instantiate(TrueEffectPrefab) as GameObject;
+            effectObj = Instantiate(TrueEffectPrefab) as GameObject;
             if (SingletonMonoBehaviour<QuizSelectAwaker>.Instance)
             {
                 SingletonMonoBehaviour<QuizSelectAwaker>.Instance.OneAnswer(true);
@@ -170,7 +170,7 @@ public class InputQuizBase : QuizBase
         }
         else
         {
-            effectObj = (GameObject)Instantiate(FalseEffectPrefab) as GameObject;
+            effectObj = Instantiate(FalseEffectPrefab) as GameObject;
             if (SingletonMonoBehaviour<QuizSelectAwaker>.Instance)
             {
                 SingletonMonoBehaviour<QuizSelectAwaker>.Instance.OneAnswer(false);

@@ -270,27 +270,27 @@ public static class MedicalGameManager  {
 		switch(mode)
 		{
 		case RECTMODE.ASPECT:
-			return new Rect((float)(rect.x*baseSize),(float)(rect.y*baseHSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(rect.x*baseSize,rect.y*baseHSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_BOTTOM_RIGHT:
-			return new Rect((float)(Screen.width- rect.x*baseSize- rect.width*baseSize),(float)(Screen.height- rect.y*baseSize- rect.height*baseSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(Screen.width- rect.x*baseSize- rect.width*baseSize,Screen.height- rect.y*baseSize- rect.height*baseSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_BOTTOM_LEFT:
-			return new Rect((float)(rect.x*baseSize),(float)(Screen.height- rect.y*baseSize- rect.height*baseSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(rect.x*baseSize,Screen.height- rect.y*baseSize- rect.height*baseSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_BOTTOM_CENTER:
 			// CENTER modes treat x or y as an offset to the left or up from the screen centre,
 			// measured to the rect's centre.
-			return new Rect((float)(Screen.width/2f-( rect.x*baseSize+ rect.width*baseSize/2)),(float)(Screen.height- rect.y*baseSize- rect.height*baseSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(Screen.width/2f-( rect.x*baseSize+ rect.width*baseSize/2),Screen.height- rect.y*baseSize- rect.height*baseSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_UPPER_LEFT:
-			return new Rect((float)(rect.x*baseSize),(float)(rect.y*baseSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(rect.x*baseSize,rect.y*baseSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_UPPER_RIGHT:
-			return new Rect((float)(Screen.width- rect.x*baseSize- rect.width*baseSize),(float)(rect.y*baseSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(Screen.width- rect.x*baseSize- rect.width*baseSize,rect.y*baseSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_UPPER_CENTER:
-			return new Rect((float)(Screen.width/2f-( rect.x*baseSize+ rect.width*baseSize/2)),(float)(rect.y*baseSize),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(Screen.width/2f-( rect.x*baseSize+ rect.width*baseSize/2),rect.y*baseSize,rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_CENTER_RIGHT:
-			return new Rect((float)(Screen.width- rect.x*baseSize- rect.width*baseSize),(float)(Screen.height/2f-( rect.y*baseSize+ rect.height*baseSize/2)),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(Screen.width- rect.x*baseSize- rect.width*baseSize,Screen.height/2f-( rect.y*baseSize+ rect.height*baseSize/2),rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_CENTER_LEFT:
-			return new Rect((float)(rect.x*baseSize),(float)(Screen.height/2f-( rect.y*baseSize+ rect.height*baseSize/2)),((float)rect.width*baseSize),((float)rect.height*baseSize));
+			return new Rect(rect.x*baseSize,Screen.height/2f-( rect.y*baseSize+ rect.height*baseSize/2),rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.ASPECT_CENTER_CENTER:
-			return new Rect((float)(Screen.width/2f-( rect.x*baseSize+ rect.width*baseSize/2)),(float)(Screen.height/2f-( rect.y*baseSize+ rect.height*baseSize/2)),rect.width*baseSize,rect.height*baseSize);
+			return new Rect(Screen.width/2f-( rect.x*baseSize+ rect.width*baseSize/2),Screen.height/2f-( rect.y*baseSize+ rect.height*baseSize/2),rect.width*baseSize,rect.height*baseSize);
 		case RECTMODE.POSITION:
 			return new Rect(rect.x*baseSize,rect.y*baseHSize,rect.width*baseSize,rect.height*baseHSize);
 		case RECTMODE.POSITION_BOTTOM_RIGHT:
