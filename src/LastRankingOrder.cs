@@ -98,20 +98,20 @@ public class LastRankingOrder : QuizRanking
 			
 			Rect rect = new Rect (mainRect.x, mainRect.y + mainRect.height * index, mainRect.width, mainRect.height);
 			Ranks [index].GetComponent<LastRankingChild> ().SetMainRect (rect);
-			// Row i uses RankTex[i + 2], so the rank pictures for the final board start at entry
-			// 2.
+			// Each row shows the picture of its place; RankTex is indexed by ANSWER_TYPE, as in the
+			// quiz ranking.
 			switch (index) {
 			case 0:
-				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [2];
+				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [(int)ANSWER_TYPE.FIRST];
 				break;
 			case 1:
-				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [3];
+				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [(int)ANSWER_TYPE.SECOND];
 				break;
 			case 2:
-				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [4];
+				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [(int)ANSWER_TYPE.THIRD];
 				break;
 			case 3:
-				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [5];
+				Ranks [index].GetComponent<LastRankingChild> ().RankTex = RankTex [(int)ANSWER_TYPE.LAST];
 				break;
 			}
 			Ranks [index].GetComponent<LastRankingChild> ().NameStyle = MedicalGameManager.SetStyle (MySkin.customStyles [0]);
