@@ -249,7 +249,6 @@ public class CharaInfo : BaseButton
 	//各パネル作る
 	private void RectIni()
 	{
-		Rect tempRect;
 		buttonRect = MedicalGameManager.SetRect(BaseRect, MedicalGameManager.RECTMODE.ASPECT_UPPER_LEFT);
 
 		// One mini frame for every player except the one shown in the main panel.
@@ -257,9 +256,6 @@ public class CharaInfo : BaseButton
 
 		for(int i=0; i<miniRect.Length; i++)
 		{
-			tempRect = new Rect();
-			miniRect[i] = tempRect;
-
 			miniRect[i] = MedicalGameManager.SetRect(MiniBaseRect, MedicalGameManager.RECTMODE.ASPECT_UPPER_LEFT);
 
 			//少し離す

@@ -453,9 +453,7 @@ public class CurveMaker : MonoBehaviour
 			if ((aspect - (midVec + updVec)).magnitude <= (aspect - (midVec - updVec)).magnitude && isOuter == true || (aspect - (midVec + updVec)).magnitude > (aspect - (midVec - updVec)).magnitude && isOuter == false) {
 				updVec = -1 * updVec;
 			} 
-			var tmp = midVec + updVec * l;
-
-			return tmp;
+			return midVec + updVec * l;
 		
 	}
 

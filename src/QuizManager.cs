@@ -102,24 +102,23 @@ public class QuizManager : MonoBehaviour
 
     public void SetQuiz(int index)
     {
-        int dmyindex = index;
-        transform.parent.GetComponent<QuizBase>().isUsePicture = QuizDatas[dmyindex].IsUsePict;
-        if(QuizDatas[dmyindex].IsUsePict)
+        transform.parent.GetComponent<QuizBase>().isUsePicture = QuizDatas[index].IsUsePict;
+        if(QuizDatas[index].IsUsePict)
         {
-            transform.parent.GetComponent<QuizBase>().QuizPicture = QuizDatas[dmyindex].Picture;
+            transform.parent.GetComponent<QuizBase>().QuizPicture = QuizDatas[index].Picture;
         }
 
         // Files with CRLF split on both characters and drop empty entries, so a blank line is
         // lost; LF-only files keep blank lines as empty entries.
         char[] separators;
-        if (QuizDatas[dmyindex].TextData.text.IndexOf("\r\n") >= 0)
+        if (QuizDatas[index].TextData.text.IndexOf("\r\n") >= 0)
         {
             separators = new char[] { '\r', '\n' };
-            textArray = QuizDatas[dmyindex].TextData.text.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
+            textArray = QuizDatas[index].TextData.text.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
         }
         else
         {
-            textArray = QuizDatas[dmyindex].TextData.text.Split(new char[] { '\n' });
+            textArray = QuizDatas[index].TextData.text.Split(new char[] { '\n' });
         }
         // Size factors must come before the block they scale, because q, e and s apply them at
         // once.

@@ -251,8 +251,7 @@ public class QuizSelector : BaseButton
 		{
 				// Returns a value from 1 to max. For example, max 4 and SelectingNum 0.6 gives 4 -
 				// (2 % 4) = 2.
-				int temp = max - (((int)(SelectingNum * max)) % max);
-				return temp;
+				return max - (((int)(SelectingNum * max)) % max);
 		}
 
 		private int GetSelectNum ()
