@@ -42,7 +42,7 @@ public class CharaBase : MonoBehaviour {
 	public GameObject StartPos;	//ゲーム開始地点
 	/// <summary>
 	/// Set from StartPos when TurnState is GAMESTART and reassigned to the last destination after
-	/// each step; InUpdate reads its GridBase PornList every frame when it is not this player's
+	/// each step; InUpdate reads its GridBase PawnList every frame when it is not this player's
 	/// turn.
 	/// </summary>
 	public GameObject NowPos;	//現在地
@@ -69,7 +69,7 @@ public class CharaBase : MonoBehaviour {
 
 	private float Aninum;
 
-	//現在の移動によってたどり着いたPornのInstanceIDのリスト
+	//現在の移動によってたどり着いたPawnのInstanceIDのリスト
 	public List<int> PrePosIDList = new List<int>();
 
 	//アイテム列(定数値)
@@ -168,7 +168,7 @@ public class CharaBase : MonoBehaviour {
 		else											//相手の番
 		{
 
-			if(NowPos.GetComponent<GridBase>().PornList.Count > 1)
+			if(NowPos.GetComponent<GridBase>().PawnList.Count > 1)
 			{
 				Aninum += Time.deltaTime * MedicalGameManager.PopUpSpeed;
 				if(Aninum > 1)
@@ -234,8 +234,8 @@ public class CharaBase : MonoBehaviour {
 					//移動終了
 					if(nowDistIndex >= Distination.Length-1)
 					{
-						RemovePorn(Distination[0]);
-						AddPorn(Distination[Distination.Length-1]);
+						RemovePawn(Distination[0]);
+						AddPawn(Distination[Distination.Length-1]);
 
 						// Must run before the CanMoveNum == 0 test below, because it is what
 						// lowers or raises CanMoveNum for this square.
@@ -367,12 +367,12 @@ public class CharaBase : MonoBehaviour {
 	private void PrePosListInitialize()
 	{
 		// On first use, registers the start square both in the ID list and in that square's
-		// PornList.
+		// PawnList.
 		if(PrePosIDList.Count == 0)
 		{
 			PrePosIDList.Add(StartPos.GetInstanceID());
 
-			StartPos.GetComponent<GridBase>().PornList.Add(gameObject);
+			StartPos.GetComponent<GridBase>().PawnList.Add(gameObject);
 		}
 		else
 		{
@@ -488,21 +488,21 @@ public class CharaBase : MonoBehaviour {
 	//埋め込み
 
 	//グリッドにポーンを動かす
-	public void AddPorn(GameObject obj)
+	public void AddPawn(GameObject obj)
 	{
-		obj.GetComponent<GridBase>().PornList.Add(gameObject);
+		obj.GetComponent<GridBase>().PawnList.Add(gameObject);
 	}
 
 	//グリッドのポーンから殺人
-	public void RemovePorn(GameObject obj)
+	public void RemovePawn(GameObject obj)
 	{
 		//残酷なリストダウン
-		for(int i=0; i<obj.GetComponent<GridBase>().PornList.Count; i++)
+		for(int i=0; i<obj.GetComponent<GridBase>().PawnList.Count; i++)
 		{
 			// RemoveAt inside a forward loop skips the element that follows a removed one.
-			if(obj.GetComponent<GridBase>().PornList[i].GetInstanceID() == gameObject.GetInstanceID())
+			if(obj.GetComponent<GridBase>().PawnList[i].GetInstanceID() == gameObject.GetInstanceID())
 			{
-				obj.GetComponent<GridBase>().PornList.RemoveAt(i);
+				obj.GetComponent<GridBase>().PawnList.RemoveAt(i);
 			}
 		}
 	}

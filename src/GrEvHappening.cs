@@ -101,10 +101,10 @@ public class GrEvHappening : MonoBehaviour {
         //グリッドからランダムの位置情報を取得
         GameObject randomGrid = transform.parent.parent.GetComponent<GridManager>().GetRandomGridObj();
 		//キャラクターベースの移動処理
-        cloneObj.GetComponent<CharaBase>().RemovePorn(cloneObj.GetComponent<CharaBase>().NowPos);
+        cloneObj.GetComponent<CharaBase>().RemovePawn(cloneObj.GetComponent<CharaBase>().NowPos);
         // The piece is taken off its old square and placed on the new one. The move history is
         // reset to the new square.
-        cloneObj.GetComponent<CharaBase>().AddPorn(randomGrid);
+        cloneObj.GetComponent<CharaBase>().AddPawn(randomGrid);
         cloneObj.GetComponent<CharaBase>().PrePosIDList.Clear();
         cloneObj.GetComponent<CharaBase>().PrePosIDList.Add(randomGrid.GetInstanceID());
         cloneObj.GetComponent<CharaBase>().NowPos = randomGrid;

@@ -25,7 +25,7 @@ public class GridBase : MonoBehaviour
 	/// Scanned every frame to see whether the piece whose turn it is stands here; arrows appear
 	/// only on that square.
 	/// </summary>
-	public List<GameObject> PornList = new List<GameObject>();	//止まっているプレイヤーのリスト
+	public List<GameObject> PawnList = new List<GameObject>();	//止まっているプレイヤーのリスト
 	public GameObject GridObj;		//マスの見た目ゲームオブジェクト
 	private List<GameObject> ArrowList = new List<GameObject>();//矢印のリスト
 	private int distIndex;			//タッチで返ってきた矢印のインデックス
@@ -76,9 +76,9 @@ public class GridBase : MonoBehaviour
 		}
 		switch (arrowState) {
 		case ARROW_STATE.NONE:							//ふれるコマがそこにいるなら矢印を出してあげる
-			if (PornList.Count != 0) {
-				for (int i = 0; i < PornList.Count; i++) {					//このマスにいるコマにターンが回ってきたら処理開始
-					if (PornList [i].GetComponent<CharaBase> ().MyTurnIndex == MedicalGameManager.TurnInTurn) {
+			if (PawnList.Count != 0) {
+				for (int i = 0; i < PawnList.Count; i++) {					//このマスにいるコマにターンが回ってきたら処理開始
+					if (PawnList [i].GetComponent<CharaBase> ().MyTurnIndex == MedicalGameManager.TurnInTurn) {
 						arrowState = ARROW_STATE.INI;
 						break;
 					}
@@ -99,9 +99,9 @@ public class GridBase : MonoBehaviour
 				// piece is found.
 				arrowState = ARROW_STATE.DEATH;
 				setObj = null;
-				for (int j = 0; j < PornList.Count; j++) {
-					if (PornList [j].GetComponent<CharaBase> ().MyTurnIndex == MedicalGameManager.TurnInTurn) {
-						setObj = PornList [j];
+				for (int j = 0; j < PawnList.Count; j++) {
+					if (PawnList [j].GetComponent<CharaBase> ().MyTurnIndex == MedicalGameManager.TurnInTurn) {
+						setObj = PawnList [j];
 						break;
 					} else {
 						setObj = null;

@@ -244,12 +244,12 @@ public class ItemEvent : MonoBehaviour {
 	{
 		//現在地の交換
 		GameObject tempPos = one.GetComponent<CharaBase>().NowPos;
-		one.GetComponent<CharaBase>().RemovePorn(tempPos);
-		one.GetComponent<CharaBase>().AddPorn(two.GetComponent<CharaBase>().NowPos);
+		one.GetComponent<CharaBase>().RemovePawn(tempPos);
+		one.GetComponent<CharaBase>().AddPawn(two.GetComponent<CharaBase>().NowPos);
 		one.GetComponent<CharaBase>().PrePosIDList.Clear();
 		one.GetComponent<CharaBase>().PrePosIDList.Add (two.GetComponent<CharaBase>().NowPos.GetInstanceID());
-		two.GetComponent<CharaBase>().RemovePorn(two.GetComponent<CharaBase>().NowPos);
-		two.GetComponent<CharaBase>().AddPorn(tempPos);
+		two.GetComponent<CharaBase>().RemovePawn(two.GetComponent<CharaBase>().NowPos);
+		two.GetComponent<CharaBase>().AddPawn(tempPos);
 		two.GetComponent<CharaBase>().PrePosIDList.Clear();
 		two.GetComponent<CharaBase>().PrePosIDList.Add (tempPos.GetInstanceID());
 		// NowPos is assigned only after the occupant lists are updated, since those lines read the
