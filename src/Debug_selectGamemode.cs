@@ -8,10 +8,10 @@ public class Debug_selectGamemode : MonoBehaviour {
 	/// Static, so the menu's visibility is shared by every instance and can be reset from outside
 	/// this class.
 	/// </summary>
-	public static bool trueorfalse;
+	public static bool IsMenuShown;
 	// Use this for initialization
 	void Start () {
-		trueorfalse = true;
+		IsMenuShown = true;
 	}
 	
 	// Update is called once per frame
@@ -21,7 +21,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 
 	void OnGUI()
 	{
-		if (trueorfalse)
+		if (IsMenuShown)
 		{
 			GUI.depth = 10;
 
@@ -43,7 +43,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 				Application.LoadLevelAdditive("FourSelectionQuiz");
 				// The menu is hidden after the first choice, so only one quiz scene is added per
 				// visit.
-				trueorfalse = false;
+				IsMenuShown = false;
 			}
 			
 			bool selectGUI2 = GUI.Button(new Rect(gopen_haba,gopen_takasa+gamen_takasa+10,gamen_haba ,gamen_takasa ), "TwoSelectionQuiz");
@@ -54,7 +54,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 				
 				// Scene names differ from button labels; TwoSelectionQuiz loads TorFQuiz.
 				Application.LoadLevelAdditive("TorFQuiz");
-				trueorfalse = false;
+				IsMenuShown = false;
 			}
 			
 			bool selectGUI3 = GUI.Button(new Rect(gopen_haba,gopen_takasa+((gamen_takasa+10)*2)  ,gamen_haba ,gamen_takasa ), "TextEntryQuiz");
@@ -64,7 +64,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 				Debug.Log("><");
 				
 				Application.LoadLevelAdditive("InputQuiz");
-				trueorfalse = false;
+				IsMenuShown = false;
 			}
 
 			
@@ -75,7 +75,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 				Debug.Log("<>");
 				
 				Application.LoadLevelAdditive("SortQuiz");
-				trueorfalse = false;
+				IsMenuShown = false;
 			}
 
 			// The last two buttons form a second column, offset by one button width plus 10
@@ -87,7 +87,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 				Debug.Log("::");
 				
 				Application.LoadLevelAdditive("TorFTournamentQuiz");
-				trueorfalse = false;
+				IsMenuShown = false;
 			}
 			
 			bool selectGUI6 = GUI.Button(new Rect(gopen_haba+10+gamen_haba,gopen_takasa+10+gamen_takasa,gamen_haba ,gamen_takasa ), "FastestFingerQuiz");
@@ -97,7 +97,7 @@ public class Debug_selectGamemode : MonoBehaviour {
 				Debug.Log(";;");
 				
 				Application.LoadLevelAdditive("FastestFingerQuiz");
-				trueorfalse = false;
+				IsMenuShown = false;
 			}
 
 		}

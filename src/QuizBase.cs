@@ -467,7 +467,7 @@ public class QuizBase : TextManager {
 		if(SingletonMonoBehaviour<QuizDataManager>.Instance){
 			SingletonMonoBehaviour<QuizDataManager>.Instance.SaveData();
 		}
-		Debug_selectGamemode.trueorfalse = true;
+		Debug_selectGamemode.IsMenuShown = true;
 		Destroy(this.gameObject);
 	}
 
