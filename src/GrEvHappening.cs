@@ -96,20 +96,20 @@ public class GrEvHappening : MonoBehaviour {
 	void WarpHappnening()
 	{
 		//位置を取得
-        GameObject cloneObj = SingletonMonoBehaviour<GameSceneManager>.Instance.PlayerList[MedicalGameManager.TurnInTurn];
+        GameObject player = SingletonMonoBehaviour<GameSceneManager>.Instance.PlayerList[MedicalGameManager.TurnInTurn];
 
         //グリッドからランダムの位置情報を取得
         GameObject randomGrid = transform.parent.parent.GetComponent<GridManager>().GetRandomGridObj();
 		//キャラクターベースの移動処理
-        cloneObj.GetComponent<CharaBase>().RemovePawn(cloneObj.GetComponent<CharaBase>().NowPos);
+        player.GetComponent<CharaBase>().RemovePawn(player.GetComponent<CharaBase>().NowPos);
         // The piece is taken off its old square and placed on the new one. The move history is
         // reset to the new square.
-        cloneObj.GetComponent<CharaBase>().AddPawn(randomGrid);
-        cloneObj.GetComponent<CharaBase>().PrePosIDList.Clear();
-        cloneObj.GetComponent<CharaBase>().PrePosIDList.Add(randomGrid.GetInstanceID());
-        cloneObj.GetComponent<CharaBase>().NowPos = randomGrid;
-        cloneObj.transform.position = randomGrid.transform.position;
-        Camera.main.GetComponent<CameraPosition>().ChangePos(cloneObj.GetComponent<CharaBase>().CamPos);
+        player.GetComponent<CharaBase>().AddPawn(randomGrid);
+        player.GetComponent<CharaBase>().PrePosIDList.Clear();
+        player.GetComponent<CharaBase>().PrePosIDList.Add(randomGrid.GetInstanceID());
+        player.GetComponent<CharaBase>().NowPos = randomGrid;
+        player.transform.position = randomGrid.transform.position;
+        Camera.main.GetComponent<CameraPosition>().ChangePos(player.GetComponent<CharaBase>().CamPos);
 		MedicalGameManager.TextManagerInstance.TextEnable("ワープしました");
         EffectInstance(WarpPrefab);
 	}

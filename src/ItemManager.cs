@@ -233,19 +233,19 @@ public class ItemManager : NeedCofirmButton
 	private Rect SetRect (int index)
 	{
 		//アイテムのサイズをまず設定
-		float test = itemSpaceRect.width / MedicalGameManager.ItemMax;
+		float slotWidth = itemSpaceRect.width / MedicalGameManager.ItemMax;
 		// Each icon is a square sized by the smaller of its slot width and the space height.
 		Rect rect = new Rect ();
-		if(test > itemSpaceRect.height){
+		if(slotWidth > itemSpaceRect.height){
 			rect.width = itemSpaceRect.height;
 			rect.height = itemSpaceRect.height;
 		}else{
-			rect.width = test;
-			rect.height = test;
+			rect.width = slotWidth;
+			rect.height = slotWidth;
 		}
 		// The icon is centred inside slot i. Example: width 800, ItemMax 8 gives a slot of 100.
 		// With height 80 the size is 80, and icon 0 sits at x+10 while icon 1 sits at x+110.
-		rect.x = itemSpaceRect.x + ((1f + index * 2f) * test - rect.width) / 2f;
+		rect.x = itemSpaceRect.x + ((1f + index * 2f) * slotWidth - rect.width) / 2f;
 		rect.y = itemSpaceRect.center.y - rect.height/2f;
 
 		return rect;

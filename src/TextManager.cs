@@ -212,15 +212,15 @@ public class TextManager : GameSceneBase {
 		int arraylen;
 		
 		if(array == null){arraylen = 0;}else{arraylen = array.Length;}
-		string[] baara = new string[arraylen +1];
+		string[] newArray = new string[arraylen +1];
 		
 		//array copy
-		for(int i = 0; i < baara.Length - 1; i++){
-			baara[i] = array[i];
+		for(int i = 0; i < newArray.Length - 1; i++){
+			newArray[i] = array[i];
 		}
 		
-		baara[baara.Length -1] = stext;
-		array = baara;
+		newArray[newArray.Length -1] = stext;
+		array = newArray;
 		TextEnable();
 	}
 	
@@ -247,15 +247,15 @@ public class TextManager : GameSceneBase {
 		if(isUseColor == null){arraylen = 0;}else{arraylen = isUseColor.Length;}
 		// Each TextEnable call adds one false entry to isUseColor, so it stays in step with the
 		// lines added by the string overload.
-		bool[] baara = new bool[arraylen +1];
+		bool[] newArray = new bool[arraylen +1];
 		
 		//array copy
-		for(int i = 0; i < baara.Length - 1; i++){
-			baara[i] = isUseColor[i];
+		for(int i = 0; i < newArray.Length - 1; i++){
+			newArray[i] = isUseColor[i];
 		}
 		
-		baara[baara.Length -1] = false;
-		isUseColor = baara;
+		newArray[newArray.Length -1] = false;
+		isUseColor = newArray;
 		
 		// Setting the TEXT event blocks other input, such as buttons, until the text closes.
 		MedicalGameManager.SetEvent(MedicalGameManager.EVENTSTATE.TEXT);
